@@ -32,6 +32,7 @@ namespace ixreVel
             m_thirdStep = m_myTran.Find("third").gameObject;
             m_btnBuyCar = m_myTran.Find("first/createBtn").GetComponent<Button>();
             m_img = m_myTran.Find("second/fingerImg");
+            m_btnPress = EventTriggerListener.Get(m_myTran.Find("third/btnPress").gameObject);
 
             // A returning player who already finished the first step skips straight to the third
             // step's overlay.
@@ -54,6 +55,8 @@ namespace ixreVel
             base._AddEvent();
 
             m_btnBuyCar.onClick.AddListener(__BuyCar);
+            m_btnPress.onDown = __PressDown;
+            m_btnPress.onUp = __PressUp;
         }
 
         /// <summary>
@@ -162,6 +165,26 @@ namespace ixreVel
 
             m_thirdStep.transform.GetChild(1).gameObject.SetActive(false);
             m_thirdStep.transform.GetChild(2).gameObject.SetActive(false);
+        }
+
+        /// <summary>
+        /// 第三步按下：放出樱桃炸弹
+        /// </summary>
+        void __PressDown(GameObject go)
+        {
+            UIManager.Instance.GetPanel<PanelMain>().BoomImgDown();
+            HideThirdStep();
+        }
+
+        /// <summary>
+        /// 第三步松开：引导完成
+        /// </summary>
+        void __PressUp(GameObject go)
+        {
+            data.isCompleteThirdGuide = true;
+            HB_DataManager.Instance.SaveByJson();
+            Time.timeScale = 1;
+            UIManager.Instance.HidePanel<PanelNoviceGuide>();
         }
 
         protected override void _RemoveAtAll()

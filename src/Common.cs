@@ -1,0 +1,7 @@
+namespace Common
+{
+    /// <summary>
+    /// Shared helpers' namespace; the panels import it.
+    /// </summary>
+    internal static class CommonNamespace { }
+}

@@ -1,0 +1,19 @@
+/// <summary>
+/// Lazily created plain singleton: the first read of Instance makes the one instance.
+/// </summary>
+public class Singleton<T> where T : class, new()
+{
+    private static T instance;
+
+    public static T Instance
+    {
+        get
+        {
+            if (instance == null)
+            {
+                instance = new T();
+            }
+            return instance;
+        }
+    }
+}
