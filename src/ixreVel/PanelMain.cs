@@ -365,14 +365,14 @@ namespace ixreVel
                 {
                     UITipCol uITipCol = PathologicalGames.PoolManager.Pools["UIPool"].Spawn("Tip").GetComponent<UITipCol>();
                     // Not enough coins shows tip 0 and opens the get-coin panel; a full pack below
-                    // shows tip 2.
+                    // shows tip 1.
                     uITipCol.TxtInfo(0); UIManager.Instance.ShowPanel<PanelGetCoin>(panelLevel.Window);
                 }
             }
             else
             {
                 UITipCol uITipCol = PathologicalGames.PoolManager.Pools["UIPool"].Spawn("Tip").GetComponent<UITipCol>();
-                uITipCol.TxtInfo(2);
+                uITipCol.TxtInfo(1);
             }
         }
 
@@ -404,7 +404,7 @@ namespace ixreVel
             else
             {
                 UITipCol uITipCol = PathologicalGames.PoolManager.Pools["UIPool"].Spawn("Tip").GetComponent<UITipCol>();
-                uITipCol.TxtInfo(2);
+                uITipCol.TxtInfo(1);
             }
         }
 

@@ -177,8 +177,7 @@ namespace ixreVel
                       data.cashCountByBox += __money;
                       m_txtCashCount.text = __money.ToString("0.00") + "元";
 
-                      // __schedule keeps this roll, but the triple handler re-rolls it before use,
-                      // so the shown total may not be 3× the first roll.
+                      // __schedule keeps this roll; the triple handler adds 2× of it.
                       __schedule = HB_DataManager.Instance.GetTripleAmount();
                       data.TotleRedMoney += __schedule;
                       m_txtRedEnvelopeCount.text = "+" + __schedule.ToString("0.00") + "%";
@@ -240,7 +239,6 @@ namespace ixreVel
                       data.cashCountByBox += __money * 2;
                       m_txtCashCount.text = (__money * 3).ToString("0.00")+"元";
 
-                      __schedule = HB_DataManager.Instance.GetTripleAmount();
                       data.TotleRedMoney += __schedule * 2;
                       m_txtRedEnvelopeCount.text = "+" + (__schedule * 3).ToString("0.00") + "%";
 

@@ -81,9 +81,8 @@ namespace ixreVel
             {
                 btnAd.gameObject.SetActive(true);
                 btnCoin.gameObject.SetActive(true);
-                // Shows the price of the next level's entry (cherryLv + 1). The coin button checks
-                // the current level's entry instead.
-                txtCoin.text = Singleton<NumberCol>.Instance.NumberFormat(Singleton<BinDataReader>.Instance.GetPlantConfigData(gameData.cherryLv + 1).BasicCoins);
+                // Shows the price of the current level's entry, the one the coin button charges.
+                txtCoin.text = Singleton<NumberCol>.Instance.NumberFormat(Singleton<BinDataReader>.Instance.GetPlantConfigData(gameData.cherryLv).BasicCoins);
             }
         }
 

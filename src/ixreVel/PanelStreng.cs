@@ -108,7 +108,7 @@ namespace ixreVel {
                     Debug.Log("升级 氮气");
                     // The effect is parented to the button and offset one unit along -z from its
                     // centre.
-                    Transform obj = PoolManager.Pools["TXPool"].Spawn("streng");
+                    Transform obj = PoolManager.Pools["TxPool"].Spawn("streng");
                     obj.SetParent(btnChongLvUp.transform);
                     obj.localPosition = Vector3.zero + Vector3.back * 1f;
                     // Order matters: deduct, raise the level, save, then redraw so chongPrice is
@@ -132,7 +132,7 @@ namespace ixreVel {
             if (gameData.IncomeLv < 100) {
                 if (Convert.ToUInt64(gameData.coinsCount) >= incomePrice) {
                     ToolsManager.Instance.PlayAudio(9);
-                    Transform obj = PoolManager.Pools["TXPool"].Spawn("streng");
+                    Transform obj = PoolManager.Pools["TxPool"].Spawn("streng");
                     obj.SetParent(btnIncomeLvUp.transform);
                     obj.localPosition = Vector3.zero + Vector3.back * 1f;
                     Debug.Log("升级 收益");
