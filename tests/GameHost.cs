@@ -18,9 +18,9 @@ public static class GameHost
 {
     public static List<string> Output = new List<string>();
 
-    public static void Start(string scene = "Main", Action beforeLoad = null)
+    public static void Start(string scene = "Main", Action beforeLoad = null, bool keepSave = false)
     {
-        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        if (!keepSave) Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
         foreach (Type t in typeof(GameCtrl).Assembly.GetTypes())
             for (Type b = t.BaseType; b != null; b = b.BaseType)
                 if (b.IsGenericType && b.GetGenericTypeDefinition() == typeof(Singleton<>))
