@@ -34,6 +34,7 @@ public static class GameHost
         Scenes.Register();
         SceneManager.LoadScene(scene);
         Engine.Step();
+        Engine.Step();
     }
 
     /// <summary>Runs player commands, one per line; returns what they printed.</summary>
