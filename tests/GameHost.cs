@@ -65,7 +65,9 @@ public static class GameHost
     }
 
     /// <summary>A returning player past the guide and the new-user bonus, with the given pack.</summary>
-    public static void StartPastGuide(params int[] pack)
+    public static void StartPastGuide(params int[] pack) { StartAtLevel(1, pack); }
+
+    public static void StartAtLevel(int level, params int[] pack)
     {
         Start("Main", () =>
         {
@@ -74,6 +76,7 @@ public static class GameHost
             hb.isCompleteFirstGuide = hb.isCompleteSecondGuide = hb.isCompleteThirdGuide = true;
             HB_DataManager.Instance.SaveByJson();
             for (int i = 0; i < 12; i++) DataManager.Instance.data.packList[i] = i < pack.Length ? pack[i] : 0;
+            DataManager.Instance.data.currentLV = level;
             DataManager.Instance.SaveByJson();
         });
     }
