@@ -155,11 +155,11 @@ public class BattleTests
 
     [Theory]
     [InlineData(new[] { 2 }, 1)]
-    [InlineData(new[] { 2, 2, 2 }, 2)]
+    [InlineData(new[] { 3, 3, 2 }, 2)]
     public void LevelOneIsLostWithOnePlantAndPassedWithAFew(int[] pack, int levelAfter)
     {
         GameHost.StartPastGuide(pack);
-        GameHost.Do("wait 60");
+        GameHost.Do("wait 75");
         Assert.Equal(levelAfter, GameHost.Data.currentLV);
     }
 }

@@ -34,8 +34,8 @@ namespace UnityEngine
                 if (!more) { m_stack.Pop(); if (m_stack.Count == 0) { m_done = true; return; } continue; }
                 object y = top.Current;
                 if (y is IEnumerator nested) { m_stack.Push(nested); continue; }
-                if (y is WaitForSeconds ws) { float at = Time.time + ws.m_Seconds; m_ready = () => Time.time >= at - 1e-5f; }
-                else if (y is WaitForSecondsRealtime wr) { float at = Time.unscaledTime + wr.m_Seconds; m_ready = () => Time.unscaledTime >= at - 1e-5f; }
+                if (y is WaitForSeconds ws) { double at = Time.s_time + ws.m_Seconds; m_ready = () => Time.s_time >= at - 1e-6; }
+                else if (y is WaitForSecondsRealtime wr) { double at = Time.s_unscaledTime + wr.m_Seconds; m_ready = () => Time.s_unscaledTime >= at - 1e-6; }
                 else if (y is Coroutine c) m_ready = () => c.m_done;
                 else { int f = Time.frameCount; m_ready = () => Time.frameCount > f; }
                 return;
@@ -70,8 +70,8 @@ namespace UnityEngine
         public void StopCoroutine(IEnumerator routine) { foreach (var c in m_coroutines.Where(c => c.m_stack.Contains(routine))) c.m_done = true; }
         public void StopAllCoroutines() { foreach (var c in m_coroutines) c.m_done = true; m_coroutines.Clear(); }
 
-        public void Invoke(string methodName, float time) { m_invokes.Add(new Engine.Invocation { name = methodName, at = Time.time + time, rate = -1 }); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { m_invokes.Add(new Engine.Invocation { name = methodName, at = Time.time + time, rate = repeatRate }); }
+        public void Invoke(string methodName, float time) { m_invokes.Add(new Engine.Invocation { name = methodName, at = Time.s_time + time, rate = -1 }); }
+        public void InvokeRepeating(string methodName, float time, float repeatRate) { m_invokes.Add(new Engine.Invocation { name = methodName, at = Time.s_time + time, rate = repeatRate }); }
         public void CancelInvoke() { m_invokes.Clear(); }
         public void CancelInvoke(string methodName) { m_invokes.RemoveAll(i => i.name == methodName); }
         public bool IsInvoking(string methodName) { return m_invokes.Any(i => i.name == methodName); }
@@ -83,8 +83,9 @@ namespace UnityEngine
         public static float timeScale = 1f;
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
-        public static float time { get; internal set; }
-        public static float unscaledTime { get; internal set; }
+        internal static double s_time, s_unscaledTime;
+        public static float time { get { return (float)s_time; } }
+        public static float unscaledTime { get { return (float)s_unscaledTime; } }
         public static float realtimeSinceStartup { get { return unscaledTime; } }
         public static float fixedDeltaTime = 0.02f;
         public static int frameCount { get; internal set; }
@@ -165,7 +166,7 @@ namespace UnityEngine
     public static class Engine
     {
         public const float FrameTime = 1f / 30f;
-        internal class Invocation { public string name; public float at; public float rate; }
+        internal class Invocation { public string name; public double at; public float rate; }
         internal static readonly List<GameObject> Roots = new List<GameObject>();
         internal static readonly List<MonoBehaviour> Behaviours = new List<MonoBehaviour>();
         internal static readonly List<Collider> Colliders = new List<Collider>();
@@ -194,8 +195,8 @@ namespace UnityEngine
             Time.frameCount++;
             Time.unscaledDeltaTime = FrameTime;
             Time.deltaTime = FrameTime * Time.timeScale;
-            Time.unscaledTime += FrameTime;
-            Time.time += Time.deltaTime;
+            Time.s_unscaledTime += 1.0 / 30;
+            Time.s_time += Time.timeScale / 30.0;
             UI.LayoutGroup.LayoutAll();
             BeforeUpdate?.Invoke();
             List<MonoBehaviour> live = Behaviours.Where(b => !b.m_destroyed && b.isActiveAndEnabled).ToList();
@@ -209,7 +210,7 @@ namespace UnityEngine
                 if (b.m_destroyed) continue;
                 foreach (Invocation inv in b.m_invokes.ToList())
                 {
-                    if (Time.time < inv.at - 1e-5f || !b.m_invokes.Contains(inv)) continue;
+                    if (Time.s_time < inv.at - 1e-6 || !b.m_invokes.Contains(inv)) continue;
                     if (inv.rate > 0) inv.at += inv.rate; else b.m_invokes.Remove(inv);
                     Lifecycle.Call(b, inv.name);
                 }

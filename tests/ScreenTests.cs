@@ -1,0 +1,108 @@
+using System.Linq;
+using ixreVel;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>The six screens the first commit opens but lacked, each from its button.</summary>
+public class ScreenTests
+{
+    static bool Active(string path) { GameObject go = GameHost.Find(path); return go != null && go.activeInHierarchy; }
+    static string Text(string path) { return GameHost.Find(path).GetComponent<Text>().text; }
+    static int[] ShopIds() { return GameHost.Find("ScrollView/Viewport/Content").GetComponentsInChildren<StoreItemsCol>().Select(r => r.itemID).ToArray(); }
+
+    [Fact]
+    public void AiMergeMergesEqualPlantsOnItsOwnForThreeMinutes()
+    {
+        GameHost.StartPastGuide(1, 1, 2, 2);
+        GameHost.Data.currentPlayerLV = 10;
+        GameHost.Do("click AiHeChengBtn\nclick PanelAIHeCheng/bg/btnAd");
+        Assert.Null(UIManager.Instance.GetPanel<PanelAIHeCheng>());
+        Assert.Equal(180, GameCtrl.Instance.AIHeChengTime);
+        GameHost.Do("wait 4");
+        Assert.Equal(3, GameHost.Data.packList.Max());
+        Assert.Equal(2, GameHost.Data.packList.Count(v => v > 0));
+        GameHost.Do("wait 177");
+        Assert.Equal(0, GameCtrl.Instance.AIHeChengTime);
+        Assert.Equal("", Text("AiHeChengBtn/aiTimeTxt"));
+    }
+
+    [Fact]
+    public void DoubleFireHalvesTheIntervalsForOneMinute()
+    {
+        GameHost.StartPastGuide(1, 2);
+        GameHost.Do("click DoubleFireBtn\nclick PanelDoubleFire/bg/btnAd\nwait 1.1");
+        PlantItemCtrl shell = GameCtrl.Instance.Packs.GetChild(1).GetChild(0).GetComponent<PlantItemCtrl>();
+        Assert.True(GameCtrl.Instance.DoubleFire);
+        Assert.Equal(0.75f, shell.attackInterval);
+        Assert.Equal("0:59", Text("DoubleFireBtn/doubleTimeTxt"));
+        Assert.True(Active("Fort2/DoubleFireTX"));
+        GameHost.Do("wait 61");
+        Assert.False(GameCtrl.Instance.DoubleFire);
+        Assert.Equal(1.5f, shell.attackInterval);
+        Assert.False(Active("Fort2/DoubleFireTX"));
+    }
+
+    [Fact]
+    public void TheShopListsFiftyRowsScrollsThemAndSellsByCoinsAndByAd()
+    {
+        GameHost.StartPastGuide(1);
+        GameHost.Data.currentPlayerLV = 5;
+        GameHost.Do("click StoreBtn\nwait 0.1");
+        Assert.Equal(Enumerable.Range(1, 8), ShopIds());
+        Assert.Equal(BinDataReader.Instance.GetPlantConfigData(1).Name, Text("Content/item0/txtName"));
+        Assert.Equal("???", Text("Content/item2/txtName"));
+
+        GameHost.Do("click item0/btnBuy/byCoins");
+        Assert.Equal(1, GameHost.Data.packList[1]);
+        Assert.Equal("107", Text("item0/btnBuy/byCoins/txtCount"));
+        Assert.False(Active("item1/btnBuy/byCoins"));
+        GameHost.Do("click item1/btnBuy/byAds");
+        Assert.Equal(2, GameHost.Data.packList[2]);
+
+        GameHost.Do("scroll bg/ScrollView 0 800");
+        Assert.Equal(Enumerable.Range(4, 8), ShopIds().OrderBy(i => i));
+        StoreItemsCol last = GameHost.Find("Content").GetComponentsInChildren<StoreItemsCol>().Last();
+        Assert.Equal(11, last.itemID);
+        Assert.Equal("11", last.transform.Find("Img/Lv/LvTxt").GetComponent<Text>().text);
+        GameHost.Do("scroll bg/ScrollView 0 -800");
+        Assert.Equal(Enumerable.Range(1, 8), ShopIds());
+        GameHost.Do("click PanelShop/bg/btnClose");
+        Assert.Equal(1f, Time.timeScale);
+    }
+
+    [Fact]
+    public void ADoneTaskShowsItsRedDotAndIsClaimedOnce()
+    {
+        GameHost.StartPastGuide(1);
+        GameHost.Do("click SignBtn\nclick signBtn\nwait 2.1");
+        Assert.Equal(1, GameHost.HB.tasks[6]);
+        Assert.True(Active("TaskBtn/redDot"));
+        float before = GameHost.HB.TotleRedMoney;
+        GameHost.Do("click TaskBtn");
+        Assert.Equal("1/1", Text("list/task4/txtProgress"));
+        GameHost.Do("click list/task4/btnGet");
+        Assert.Equal(2, GameHost.HB.tasks[6]);
+        Assert.True(GameHost.HB.TotleRedMoney > before);
+        Assert.True(Active("PanelRedEnvelope/Show"));
+        Assert.True(Active("list/task4/imgDone"));
+        Assert.False(Active("list/task4/btnGet"));
+        GameHost.Do("click BtnSure\nclick PanelTask/bg/btnClose\nwait 2.1");
+        Assert.False(Active("TaskBtn/redDot"));
+    }
+
+    [Fact]
+    public void WithdrawShowsTheProgressAndTheTaskCountsAndRefuses()
+    {
+        GameHost.StartPastGuide(1, 1);
+        GameHost.Drag(1, 0);
+        GameHost.Do("wait 0.5\nclick PanelGetNewPlant/bg/btnClose\nclick obtainUI/closeBtn\nclick btnWithdraw");
+        Assert.Equal("合成植物：1", Text("PanelWithdraw/bg/txtSynthesis"));
+        Assert.Equal("第1阶段", Text("PanelWithdraw/bg/txtStage"));
+        Assert.Equal(GameHost.HB.TotleRedMoney.ToString("f2") + "%", Text("PanelWithdraw/bg/txtMoney"));
+        GameHost.Do("click PanelWithdraw/bg/btnWithdraw");
+        Assert.Contains("toast: 余额不足，无法提现", GameHost.Output);
+        GameHost.Do("click PanelWithdraw/bg/btnClose");
+        Assert.Null(UIManager.Instance.GetPanel<PanelWithdraw>());
+    }
+}
