@@ -107,7 +107,11 @@ public static class Scenes
         ctrl.SetActive(true);
     }
 
-    /// <summary>Scene "EasyTouch": the demo scripts, three cubes on layers 8-10, two extra cameras.</summary>
+    /// <summary>
+    /// Scene "EasyTouch": the demo scripts, cubes on layers 8-10 before the main camera and one
+    /// beside the view centre of each extra camera (where the main camera sees nothing), a cube
+    /// that a double tap recolours, and the Test rect following the first cube.
+    /// </summary>
     public static void BuildEasyTouch()
     {
         EasyTouch.Init();
@@ -117,10 +121,10 @@ public static class Scenes
         EasyTouch.Set3DPickableLayer(1 | 1 << 8 | 1 << 9 | 1 << 10);
 
         GameObject cube = null;
-        float[] xs = { -1.5f, 0, 1.5f, 20, 40 };
-        for (int i = 0; i < xs.Length; i++)
+        Vector3[] at = { new Vector3(-1.5f, 2, 0), new Vector3(0, 2, 0), new Vector3(1.5f, 2, 0), new Vector3(22, 0, 0), new Vector3(42, 0, 0) };
+        for (int i = 0; i < at.Length; i++)
         {
-            GameObject c = Make("Cube", null, new Vector3(xs[i], 2, 0));
+            GameObject c = Make("Cube", null, at[i]);
             c.layer = 8 + i % 3;
             c.AddComponent<BoxCollider>();
             c.AddComponent<MeshRenderer>().material.color = new Color(60f / 255f, 143f / 255f, 201f / 255f);
