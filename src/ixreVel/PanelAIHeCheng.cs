@@ -1,74 +1,19 @@
-using lygame;
-using UnityEngine;
-using UnityEngine.UI;
-
 namespace ixreVel
 {
     /// <summary>
     /// AI合成: a rewarded video turns on GameCtrl's auto-merge for 180 s.
     /// </summary>
-    public class PanelAIHeCheng : BasePanel
+    public class PanelAIHeCheng : PanelBoostByAd<PanelAIHeCheng>
     {
-        private Button m_btnAd, m_btnClose;
-
         public PanelAIHeCheng()
         {
             ABpath("Panel/PanelAIHeCheng");
         }
 
-        protected override void _OnInit()
+        protected override void __Boost()
         {
-            LyAds.openAd(Const.Instance.AdList[0]);
-            m_btnAd = m_myTran.Find("bg/btnAd").GetComponent<Button>();
-            m_btnClose = m_myTran.Find("bg/btnClose").GetComponent<Button>();
-            Time.timeScale = 0;
-        }
-
-        protected override void _AddEvent()
-        {
-            base._AddEvent();
-            m_btnAd.onClick.AddListener(__OpenByAd);
-            m_btnClose.onClick.AddListener(__CloseSelf);
-        }
-
-        void __OpenByAd()
-        {
-            ToolsManager.Instance.PlayAudio(0);
-            OpenAdResultCallback callback = (bool isSucces) =>
-            {
-                if (!isSucces)
-                {
-                    LyGames.showToast("暂无视频广告，请稍后再试");
-                }
-            };
-            OnAdClosedCallback callback1 = (bool isReward) =>
-            {
-                if (isReward)
-                {
-                    ToolsManager.Instance.PlayAudio(2);
-                    HB_DataManager.Instance.UpdateVedioData();
-                    UIManager.Instance.HidePanel<PanelAIHeCheng>();
-                    GameCtrl.Instance.OpenAIHeCheng();
-                }
-            };
-            LyAds.openAd(Const.Instance.AdList[2], callback, callback1);
-        }
-
-        void __CloseSelf()
-        {
-            ToolsManager.Instance.PlayAudio(0);
-            UIManager.Instance.HidePanel<PanelAIHeCheng>();
-        }
-
-        protected override void _RemoveAtAll()
-        {
-        }
-
-        protected override void _OnDestroy()
-        {
-            base._OnDestroy();
-            Time.timeScale = 1;
-            LyAds.closeAllBannerAd();
+            ToolsManager.Instance.PlayAudio(2);
+            GameCtrl.Instance.OpenAIHeCheng();
         }
     }
 }
