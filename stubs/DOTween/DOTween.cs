@@ -7,7 +7,7 @@ using UnityEngine;
 
 namespace DG.Tweening
 {
-    public enum Ease { Unset, Linear, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic, InQuint, OutQuint, InOutQuint, InCirc, OutCirc, InOutCirc }
+    public enum Ease { Unset, Linear, OutQuad, OutCubic, OutQuint, OutCirc }
     public delegate void TweenCallback();
     namespace Core { public delegate T DOGetter<out T>(); public delegate void DOSetter<in T>(T pNewValue); }
 
@@ -20,9 +20,6 @@ namespace DG.Tweening
         internal UnityEngine.Object m_target;
         internal Action m_capture;
         internal Action<float> m_apply;
-        public bool IsPlaying() { return !m_paused && !m_done; }
-        public void Kill() { m_done = true; }
-        public void Play() { m_paused = false; }
         public void Pause() { m_paused = true; }
     }
 
@@ -56,20 +53,14 @@ namespace DG.Tweening
             return Add(null, duration, () => from = getter(), k => setter(from + (endValue - from) * k));
         }
 
-        public static int KillAll() { int n = s_tweens.Count; s_tweens.Clear(); return n; }
-
         static float Eased(Ease e, float t)
         {
             switch (e)
             {
                 case Ease.Linear: return t;
-                case Ease.InQuad: return t * t;
-                case Ease.InCubic: return t * t * t;
                 case Ease.OutCubic: return 1 - (float)Math.Pow(1 - t, 3);
-                case Ease.InQuint: return (float)Math.Pow(t, 5);
                 case Ease.OutQuint: return 1 - (float)Math.Pow(1 - t, 5);
                 case Ease.OutCirc: return (float)Math.Sqrt(1 - (t - 1) * (t - 1));
-                case Ease.InCirc: return 1 - (float)Math.Sqrt(1 - t * t);
                 default: return 1 - (1 - t) * (1 - t);
             }
         }

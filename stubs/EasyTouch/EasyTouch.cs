@@ -54,9 +54,7 @@ namespace HedgehogTeam.EasyTouch
         public static void AddCamera(Camera cam, bool guiCam = false) { if (!Cameras().Contains(cam)) Cameras().Add(cam); }
         public static void RemoveCamera(Camera cam) { Cameras().Remove(cam); }
         public static void SetEnableAutoSelect(bool enable) { s_autoSelect = enable; }
-        public static bool GetEnableAutoSelect() { return s_autoSelect; }
         public static void SetAutoUpdatePickedObject(bool value) { s_autoUpdate = value; }
-        public static bool GetAutoUpdatePickedObject() { return s_autoUpdate; }
         public static LayerMask Get3DPickableLayer() { return s_layers; }
         public static void Set3DPickableLayer(LayerMask mask) { s_layers = mask; }
 

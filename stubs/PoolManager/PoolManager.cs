@@ -22,7 +22,6 @@ namespace PathologicalGames
                 throw new KeyNotFoundException("A pool with the name '" + poolName + "' not found.");
             }
         }
-        public bool ContainsKey(string poolName) { return m_pools.TryGetValue(poolName, out SpawnPool p) && p; }
         internal void Add(SpawnPool p) { m_pools[p.poolName] = p; }
         internal void Remove(SpawnPool p) { if (m_pools.TryGetValue(p.poolName, out SpawnPool q) && q == p) m_pools.Remove(p.poolName); }
     }
@@ -79,8 +78,5 @@ namespace PathologicalGames
             if (!m_despawned.TryGetValue(name, out var free)) m_despawned[name] = free = new List<Transform>();
             free.Add(instance);
         }
-
-        public bool IsSpawned(Transform instance) { return instance != null && m_spawned.ContainsKey(instance); }
-        public int SpawnedCount(string prefabName) { return m_spawned.Count(p => p.Value == prefabName && p.Key); }
     }
 }

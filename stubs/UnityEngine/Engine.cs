@@ -11,7 +11,6 @@ namespace UnityEngine
     public class YieldInstruction { }
     public class WaitForSeconds : YieldInstruction { internal float m_Seconds; public WaitForSeconds(float s) { m_Seconds = s; } }
     public class WaitForSecondsRealtime : YieldInstruction { internal float m_Seconds; public WaitForSecondsRealtime(float s) { m_Seconds = s; } }
-    public class WaitForEndOfFrame : YieldInstruction { }
 
     public sealed class Coroutine : YieldInstruction
     {
@@ -98,7 +97,6 @@ namespace UnityEngine
         public static bool GetMouseButton(int b) { return b == 0 && s_held; }
         public static bool GetMouseButtonDown(int b) { return b == 0 && s_down; }
         public static bool GetMouseButtonUp(int b) { return b == 0 && s_up; }
-        public static int touchCount { get { return s_held ? 1 : 0; } }
     }
 
     /// <summary>Calls the MonoBehaviour messages in Unity's order.</summary>

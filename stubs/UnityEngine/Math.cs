@@ -101,18 +101,6 @@ namespace UnityEngine
             return q;
         }
         public static Quaternion LookRotation(Vector3 dir) { return LookRotation(dir, Vector3.up); }
-        public Vector3 eulerAngles
-        {
-            get
-            {
-                Vector3 f = this * Vector3.forward, u = this * Vector3.up;
-                float ex = (float)Math.Asin(Mathf.Clamp(-f.y, -1, 1)) * Mathf.Rad2Deg;
-                float ey = (float)Math.Atan2(f.x, f.z) * Mathf.Rad2Deg;
-                Vector3 r = this * Vector3.right;
-                float ez = (float)Math.Atan2(r.y, u.y) * Mathf.Rad2Deg;
-                return new Vector3((ex + 360) % 360, (ey + 360) % 360, (ez + 360) % 360);
-            }
-        }
     }
 
     public struct Color
@@ -122,7 +110,6 @@ namespace UnityEngine
         public static Color white { get { return new Color(1, 1, 1); } }
         public static Color black { get { return new Color(0, 0, 0); } }
         public static Color red { get { return new Color(1, 0, 0); } }
-        public static Color blue { get { return new Color(0, 0, 1); } }
         public static bool operator ==(Color x, Color y) { return Math.Abs(x.r - y.r) + Math.Abs(x.g - y.g) + Math.Abs(x.b - y.b) + Math.Abs(x.a - y.a) < 1e-4f; }
         public static bool operator !=(Color x, Color y) { return !(x == y); }
         public override bool Equals(object o) { return o is Color c && c == this; }
@@ -151,7 +138,6 @@ namespace UnityEngine
         public static implicit operator int(LayerMask m) { return m.m_Mask; }
         public static implicit operator LayerMask(int v) { return new LayerMask { m_Mask = v }; }
         public static int NameToLayer(string name) { return Layers.NameToLayer(name); }
-        public static string LayerToName(int layer) { return Layers.LayerToName(layer); }
     }
 
     public static class Mathf
@@ -164,8 +150,6 @@ namespace UnityEngine
         public static float Max(float a, float b) { return Math.Max(a, b); }
         public static int Min(int a, int b) { return Math.Min(a, b); }
         public static float Min(float a, float b) { return Math.Min(a, b); }
-        public static float Abs(float v) { return Math.Abs(v); }
-        public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
     }
 
     /// <summary>Seedable; float Range includes both ends, int Range excludes max (as Unity's).</summary>
@@ -175,6 +159,5 @@ namespace UnityEngine
         public static void InitState(int seed) { s_rng = new System.Random(seed); }
         public static float Range(float min, float max) { return min + (float)s_rng.NextDouble() * (max - min); }
         public static int Range(int min, int max) { return max <= min ? min : s_rng.Next(min, max); }
-        public static float value { get { return (float)s_rng.NextDouble(); } }
     }
 }

@@ -35,15 +35,6 @@ namespace UnityEngine
         /// <summary>Deferred to the end of the frame, as Unity's.</summary>
         public static void Destroy(Object obj) { Engine.QueueDestroy(obj); }
         public static void Destroy(Object obj, float t) { Engine.QueueDestroy(obj); }
-        public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
-        public static void DontDestroyOnLoad(Object obj) { }
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            foreach (GameObject root in Engine.Roots.ToList())
-                foreach (GameObject go in root.Walk())
-                    if (go.activeInHierarchy) { var c = go.GetComponent(typeof(T)); if (c != null) return (T)(Object)c; }
-            return null;
-        }
     }
 
     public class GameObject : Object
@@ -57,10 +48,6 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false, false) { }
-        public GameObject(string name, params Type[] components) : this(name, false, false)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
         internal GameObject(string name, bool rect, bool asset)
         {
             this.name = name;
@@ -197,7 +184,6 @@ namespace UnityEngine
         [NonSerialized] internal Vector3 m_localScale = Vector3.one;
 
         public Transform parent { get { return m_parent; } set { SetParent(value, true); } }
-        public Transform root { get { Transform t = this; while (t.m_parent != null) t = t.m_parent; return t; } }
         public int childCount { get { return m_children.Count; } }
         public Transform GetChild(int i) { return m_children[i]; }
         public IEnumerator GetEnumerator() { return m_children.ToList().GetEnumerator(); }
@@ -220,7 +206,6 @@ namespace UnityEngine
         public Vector3 localPosition { get { return m_localPosition; } set { m_localPosition = value; } }
         public Quaternion localRotation { get { return m_localRotation; } set { m_localRotation = value; } }
         public Vector3 localScale { get { return m_localScale; } set { m_localScale = value; } }
-        public Vector3 localEulerAngles { get { return m_localRotation.eulerAngles; } set { m_localRotation = Quaternion.Euler(value); } }
         public Vector3 position
         {
             get { return m_parent == null ? m_localPosition : m_parent.TransformPoint(m_localPosition); }
@@ -231,7 +216,6 @@ namespace UnityEngine
             get { return m_parent == null ? m_localRotation : m_parent.rotation * m_localRotation; }
             set { m_localRotation = m_parent == null ? value : Quaternion.Inverse(m_parent.rotation) * value; }
         }
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
         public Vector3 lossyScale { get { return m_parent == null ? m_localScale : Vector3.Scale(m_parent.lossyScale, m_localScale); } }
         public Vector3 forward { get { return rotation * Vector3.forward; } }
         public Vector3 right { get { return rotation * Vector3.right; } }
@@ -254,8 +238,6 @@ namespace UnityEngine
             Vector3 d = target - position;
             if (d.magnitude > 1e-6f) rotation = Quaternion.LookRotation(d, Vector3.up);
         }
-        public void LookAt(Transform target) { LookAt(target.position); }
-        public void Translate(Vector3 v) { position += v; }
 
         /// <summary>Finds a descendant by a path of names; empty segments are skipped.</summary>
         public Transform Find(string path)
@@ -380,12 +362,6 @@ namespace UnityEngine
                     if (ft.IsValueType || ft == typeof(string)) f.SetValue(dst, v);
                     else if (typeof(Object).IsAssignableFrom(ft)) f.SetValue(dst, v is Material mat ? new Material(mat) : remap((Object)v));
                     else if (v is Array arr && (ft.GetElementType().IsValueType || ft.GetElementType() == typeof(string))) f.SetValue(dst, arr.Clone());
-                    else if (v is Array oa && typeof(Object).IsAssignableFrom(ft.GetElementType()))
-                    {
-                        Array na = Array.CreateInstance(ft.GetElementType(), oa.Length);
-                        for (int i = 0; i < oa.Length; i++) na.SetValue(remap((Object)oa.GetValue(i)), i);
-                        f.SetValue(dst, na);
-                    }
                 }
             }
             if (dst is IFixup fx) fx.CopyFrom(src, remap);

@@ -17,13 +17,11 @@ namespace UnityEngine
         public bool orthographic = true;
         public float orthographicSize = 5f;
         public float fieldOfView = 60f;
-        public float depth;
         public Color backgroundColor;
         public static Camera main
         {
             get { return Engine.Cameras.FirstOrDefault(c => !c.m_destroyed && c.enabled && c.gameObject.activeInHierarchy && c.gameObject.tag == "MainCamera"); }
         }
-        public static Camera[] allCameras { get { return Engine.Cameras.Where(c => c.isActiveAndEnabled).ToArray(); } }
         float UnitsPerPixel { get { return orthographicSize * 2f / Screen.height; } }
         public Ray ScreenPointToRay(Vector3 p)
         {
@@ -52,7 +50,6 @@ namespace UnityEngine
             localPoint = rect.InverseTransformPoint(new Vector3(screenPoint.x, screenPoint.y, rect.position.z));
             return true;
         }
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint) { return rect.Contains(screenPoint); }
     }
 
     public class Material : Object
@@ -77,15 +74,12 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         public AnimatorUpdateMode updateMode;
-        public float speed = 1f;
         public string state = "";
         [NonSerialized] public List<string> triggers = new List<string>();
-        [NonSerialized] Dictionary<string, bool> m_bools = new Dictionary<string, bool>();
+        [NonSerialized] public Dictionary<string, bool> bools = new Dictionary<string, bool>();
         public void Play(string stateName) { state = stateName; }
         public void SetTrigger(string name) { triggers.Add(name); }
-        public void ResetTrigger(string name) { triggers.Remove(name); }
-        public void SetBool(string name, bool value) { m_bools[name] = value; }
-        public bool GetBool(string name) { return m_bools.TryGetValue(name, out bool v) && v; }
+        public void SetBool(string name, bool value) { bools[name] = value; }
         public void Update(float deltaTime) { }
     }
 
@@ -107,14 +101,12 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool loop;
-        public float volume = 1f;
         public int playCount;
         [NonSerialized] bool m_playing;
         [NonSerialized] float m_startedAt;
         public bool isPlaying { get { return m_playing && clip != null && (loop || Time.unscaledTime - m_startedAt < clip.length); } }
         public void Play() { m_playing = true; m_startedAt = Time.unscaledTime; playCount++; }
         public void Stop() { m_playing = false; }
-        public void PlayOneShot(AudioClip c) { playCount++; }
     }
 
     public class Texture : Object { }
@@ -123,7 +115,6 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         public string text { get; internal set; }
-        public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(text ?? ""); } }
     }
 
     public static class Debug

@@ -107,7 +107,6 @@ namespace UnityEngine
             return s_layers;
         }
         public static int NameToLayer(string name) { return Table().TryGetValue(name, out int i) ? i : -1; }
-        public static string LayerToName(int layer) { return Table().FirstOrDefault(p => p.Value == layer).Key ?? ""; }
     }
 
     public static class Application
@@ -119,8 +118,6 @@ namespace UnityEngine
             get { if (s_path == null) persistentDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "merge-defense"); return s_path; }
             set { s_path = value; Directory.CreateDirectory(value); PlayerPrefs.s_values = null; }
         }
-        public static bool isEditor { get { return false; } }
-        public static void Quit() { }
     }
 
     public static class PlayerPrefs
@@ -141,10 +138,6 @@ namespace UnityEngine
         }
         public static string GetString(string key, string defaultValue = "") { return Values().TryGetValue(key, out string s) ? s : defaultValue; }
         public static void SetString(string key, string value) { Values()[key] = value; Save(); }
-        public static int GetInt(string key, int defaultValue = 0) { return int.TryParse(GetString(key, null), out int i) ? i : defaultValue; }
-        public static void SetInt(string key, int value) { SetString(key, value.ToString(CultureInfo.InvariantCulture)); }
-        public static bool HasKey(string key) { return Values().ContainsKey(key); }
-        public static void DeleteAll() { Values().Clear(); Save(); }
         public static void Save()
         {
             File.WriteAllLines(FilePath, Values().Select(p => Uri.EscapeDataString(p.Key) + "\t" + Uri.EscapeDataString(p.Value)));

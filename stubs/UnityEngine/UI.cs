@@ -40,15 +40,14 @@ namespace UnityEngine.UI
         public bool raycastTarget = true;
         public RectTransform rectTransform { get { return (RectTransform)transform; } }
     }
-    public class MaskableGraphic : Graphic { }
-    public class Text : MaskableGraphic { public string text = ""; public int fontSize = 14; }
-    public class Image : MaskableGraphic
+    public class Text : Graphic { public string text = ""; public int fontSize = 14; }
+    public class Image : Graphic
     {
         public Sprite sprite;
         public Sprite overrideSprite;
         public float fillAmount = 1f;
     }
-    public class RawImage : MaskableGraphic { public Texture texture; }
+    public class RawImage : Graphic { public Texture texture; }
 
     public class Selectable : Behaviour { public bool interactable = true; }
 
@@ -57,13 +56,6 @@ namespace UnityEngine.UI
         public class ButtonClickedEvent : UnityEvent { }
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
         public void OnPointerClick(PointerEventData eventData) { if (interactable && isActiveAndEnabled) onClick.Invoke(); }
-    }
-
-    public class Toggle : Selectable
-    {
-        public class ToggleEvent : UnityEvent<bool> { }
-        public bool isOn;
-        public ToggleEvent onValueChanged = new ToggleEvent();
     }
 
     public class ScrollRect : Behaviour
