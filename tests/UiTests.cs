@@ -210,7 +210,7 @@ public class UiTests
         GameHost.Do("down " + GameHost.Slot(1) + "\nmove 540 100\nup 540 100");
         PanelSell sell = UIManager.Instance.GetPanel<PanelSell>();
         Assert.Equal(3, sell.ItemLv);
-        Assert.Equal(GameHost.Data.packList[1], 3);
+        Assert.Equal(3, GameHost.Data.packList[1]);
         GameHost.Do("click btnSure");
         Assert.Equal(0, GameHost.Data.packList[1]);
         Assert.Equal("1441", GameHost.Data.coinsCount);

@@ -354,7 +354,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsNotSerialized || f.IsInitOnly) continue;
+                    if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly) continue;
                     bool user = !engineType && (f.IsPublic || f.IsDefined(typeof(SerializeField), false));
                     if (!engineType && !user) continue;
                     object v = f.GetValue(src);
