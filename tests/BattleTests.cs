@@ -8,7 +8,6 @@ using Xunit;
 /// <summary>The fight: turrets, enemies, the line, the boss, drags, coins, drops and the cherry bomb.</summary>
 public class BattleTests
 {
-    static bool Active(string path) { GameObject go = GameHost.Find(path); return go != null && go.activeInHierarchy; }
 
     static EnemyBase Enemy(string name, float x, float z)
     {
@@ -26,7 +25,7 @@ public class BattleTests
         GameHost.StartPastGuide(lv);
         EnemyBase near = Enemy("Enemy1", -4.5f, -11);
         bool shotSeen = false;
-        for (int i = 0; i < 120; i++) { GameHost.Do("wait 0.034"); shotSeen |= Active(shot); }
+        for (int i = 0; i < 120; i++) { GameHost.Do("wait 0.034"); shotSeen |= GameHost.Active(shot); }
         Assert.True(shotSeen);
         Assert.True(near.isDie);
         Assert.False(near.gameObject.activeSelf);
@@ -41,14 +40,14 @@ public class BattleTests
         EnemyBase first = Enemy("Enemy8", 0, -21), behind = Enemy("Enemy1", 3, -8);
         GameHost.Do("wait 1.5");
         Assert.False(GameCtrl.Instance.IsPlaying);
-        Assert.True(Active("PanelMain/Panel/imgFail"));
+        Assert.True(GameHost.Active("PanelMain/Panel/imgFail"));
         Assert.True(first.isDie);
         GameHost.Do("wait 3");
         Assert.True(behind.isDie);
         Assert.Equal(0, GameCtrl.Instance.transform.childCount);
         GameHost.Do("wait 4");
         Assert.True(GameCtrl.Instance.IsPlaying);
-        Assert.False(Active("PanelMain/Panel/imgFail"));
+        Assert.False(GameHost.Active("PanelMain/Panel/imgFail"));
         Assert.Equal(-23.5f, GameCtrl.Instance.DianWang.transform.position.z, 3);
         Assert.Equal(6, GameCtrl.Instance.transform.childCount);
         Assert.Equal(1, GameHost.Data.currentLV);
@@ -61,7 +60,7 @@ public class BattleTests
         Assert.Equal("0:59", GameHost.Find("BossBtn/txtBossTime").GetComponent<Text>().text);
         GameHost.Do("wait 43.2");
         Assert.Equal(0, GameCtrl.Instance.transform.childCount);
-        Assert.True(Active("PanelMain/Panel/imgBossCome"));
+        Assert.True(GameHost.Active("PanelMain/Panel/imgBossCome"));
         Assert.Equal("", GameHost.Find("BossBtn/txtBossTime").GetComponent<Text>().text);
         GameHost.Do("wait 2");
         EnemyBase boss = GameCtrl.Instance.Enemys.Select(e => e.GetComponent<EnemyBase>()).Single(e => e.EnemyID >= 14);
@@ -69,7 +68,7 @@ public class BattleTests
         Assert.True(boss.isDie);
         Assert.Equal(2, GameHost.Data.currentLV);
         GameHost.Do("wait 3.2");
-        Assert.True(Active("PanelMain/Panel/imgPass"));
+        Assert.True(GameHost.Active("PanelMain/Panel/imgPass"));
         GameHost.Do("wait 2");
         Assert.Equal(6, GameCtrl.Instance.transform.childCount);
         Assert.Equal("第2关", GameHost.Find("Coin/GuanLvTxt").GetComponent<Text>().text);
@@ -106,7 +105,7 @@ public class BattleTests
         Assert.Equal(2, GameHost.Data.currentPlayerLV);
         Assert.Equal(1, GameHost.HB.taskSld[SignTypeData.synthesis]);
         GameHost.Do("click PanelGetNewPlant/bg/btnClose");
-        Assert.True(Active("PanelRedEnvelope/obtainUI"));
+        Assert.True(GameHost.Active("PanelRedEnvelope/obtainUI"));
     }
 
     [Fact]
@@ -147,9 +146,9 @@ public class BattleTests
         Assert.Equal(1, GameHost.Data.cherryCount);
 
         GameHost.Do("down 140 260\nmove 140 500");
-        Assert.True(Active("PlantPool/YingTao"));
+        Assert.True(GameHost.Active("PlantPool/YingTao"));
         GameHost.Do("move 140 260\nup 140 260\nwait 1");
-        Assert.False(Active("PlantPool/YingTao"));
+        Assert.False(GameHost.Active("PlantPool/YingTao"));
         Assert.Equal(1, GameHost.Data.cherryCount);
     }
 

@@ -48,6 +48,8 @@ public static class GameHost
     }
 
     public static GameObject Find(string path) { return Player.Find(path); }
+    public static bool Active(string path) { GameObject go = Find(path); return go != null && go.activeInHierarchy; }
+    public static string Text(string path) { return Find(path).GetComponent<UnityEngine.UI.Text>().text; }
     public static GameData Data { get { return DataManager.Instance.data; } }
     public static HB_JsonData HB { get { return HB_DataManager.Instance.data; } }
 

@@ -8,7 +8,6 @@ using Xunit;
 /// <summary>The rules and limits the jobs rest on, through the panels and controllers that keep them.</summary>
 public class RulesTests
 {
-    static bool Active(string path) { GameObject go = GameHost.Find(path); return go != null && go.activeInHierarchy; }
 
     [Fact]
     public void SkippingEnvelopesCountsAndEverySecondSkipShowsAnInterstitial()
@@ -83,8 +82,8 @@ public class RulesTests
         GameHost.StartPastGuide(1);
         GameHost.Data.cherryLv = 50;
         GameHost.Do("click UpBtn");
-        Assert.False(Active("bg/btnAd"));
-        Assert.False(Active("bg/btnCoin"));
+        Assert.False(GameHost.Active("bg/btnAd"));
+        Assert.False(GameHost.Active("bg/btnCoin"));
         GameHost.Do("click PanelSkillUP/bg/btnClose");
 
         GameHost.Data.ChongCiLv = 30;

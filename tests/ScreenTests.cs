@@ -7,8 +7,6 @@ using Xunit;
 /// <summary>The six screens the first commit opens but lacked, each from its button.</summary>
 public class ScreenTests
 {
-    static bool Active(string path) { GameObject go = GameHost.Find(path); return go != null && go.activeInHierarchy; }
-    static string Text(string path) { return GameHost.Find(path).GetComponent<Text>().text; }
     static int[] ShopIds() { return GameHost.Find("ScrollView/Viewport/Content").GetComponentsInChildren<StoreItemsCol>().Select(r => r.itemID).ToArray(); }
 
     [Fact]
@@ -24,7 +22,7 @@ public class ScreenTests
         Assert.Equal(2, GameHost.Data.packList.Count(v => v > 0));
         GameHost.Do("wait 177");
         Assert.Equal(0, GameCtrl.Instance.AIHeChengTime);
-        Assert.Equal("", Text("AiHeChengBtn/aiTimeTxt"));
+        Assert.Equal("", GameHost.Text("AiHeChengBtn/aiTimeTxt"));
     }
 
     [Fact]
@@ -35,12 +33,12 @@ public class ScreenTests
         PlantItemCtrl shell = GameCtrl.Instance.Packs.GetChild(1).GetChild(0).GetComponent<PlantItemCtrl>();
         Assert.True(GameCtrl.Instance.DoubleFire);
         Assert.Equal(0.75f, shell.attackInterval);
-        Assert.Equal("0:59", Text("DoubleFireBtn/doubleTimeTxt"));
-        Assert.True(Active("Fort2/DoubleFireTX"));
+        Assert.Equal("0:59", GameHost.Text("DoubleFireBtn/doubleTimeTxt"));
+        Assert.True(GameHost.Active("Fort2/DoubleFireTX"));
         GameHost.Do("wait 61");
         Assert.False(GameCtrl.Instance.DoubleFire);
         Assert.Equal(1.5f, shell.attackInterval);
-        Assert.False(Active("Fort2/DoubleFireTX"));
+        Assert.False(GameHost.Active("Fort2/DoubleFireTX"));
     }
 
     [Fact]
@@ -50,13 +48,13 @@ public class ScreenTests
         GameHost.Data.currentPlayerLV = 5;
         GameHost.Do("click StoreBtn\nwait 0.1");
         Assert.Equal(Enumerable.Range(1, 8), ShopIds());
-        Assert.Equal(BinDataReader.Instance.GetPlantConfigData(1).Name, Text("Content/item0/txtName"));
-        Assert.Equal("???", Text("Content/item2/txtName"));
+        Assert.Equal(BinDataReader.Instance.GetPlantConfigData(1).Name, GameHost.Text("Content/item0/txtName"));
+        Assert.Equal("???", GameHost.Text("Content/item2/txtName"));
 
         GameHost.Do("click item0/btnBuy/byCoins");
         Assert.Equal(1, GameHost.Data.packList[1]);
-        Assert.Equal("107", Text("item0/btnBuy/byCoins/txtCount"));
-        Assert.False(Active("item1/btnBuy/byCoins"));
+        Assert.Equal("107", GameHost.Text("item0/btnBuy/byCoins/txtCount"));
+        Assert.False(GameHost.Active("item1/btnBuy/byCoins"));
         GameHost.Do("click item1/btnBuy/byAds");
         Assert.Equal(2, GameHost.Data.packList[2]);
 
@@ -77,18 +75,18 @@ public class ScreenTests
         GameHost.StartPastGuide(1);
         GameHost.Do("click SignBtn\nclick signBtn\nwait 2.1");
         Assert.Equal(1, GameHost.HB.tasks[6]);
-        Assert.True(Active("TaskBtn/redDot"));
+        Assert.True(GameHost.Active("TaskBtn/redDot"));
         float before = GameHost.HB.TotleRedMoney;
         GameHost.Do("click TaskBtn");
-        Assert.Equal("1/1", Text("list/task4/txtProgress"));
+        Assert.Equal("1/1", GameHost.Text("list/task4/txtProgress"));
         GameHost.Do("click list/task4/btnGet");
         Assert.Equal(2, GameHost.HB.tasks[6]);
         Assert.True(GameHost.HB.TotleRedMoney > before);
-        Assert.True(Active("PanelRedEnvelope/Show"));
-        Assert.True(Active("list/task4/imgDone"));
-        Assert.False(Active("list/task4/btnGet"));
+        Assert.True(GameHost.Active("PanelRedEnvelope/Show"));
+        Assert.True(GameHost.Active("list/task4/imgDone"));
+        Assert.False(GameHost.Active("list/task4/btnGet"));
         GameHost.Do("click BtnSure\nclick PanelTask/bg/btnClose\nwait 2.1");
-        Assert.False(Active("TaskBtn/redDot"));
+        Assert.False(GameHost.Active("TaskBtn/redDot"));
     }
 
     [Fact]
@@ -97,9 +95,9 @@ public class ScreenTests
         GameHost.StartPastGuide(1, 1);
         GameHost.Drag(1, 0);
         GameHost.Do("wait 0.5\nclick PanelGetNewPlant/bg/btnClose\nclick obtainUI/closeBtn\nclick btnWithdraw");
-        Assert.Equal("合成植物：1", Text("PanelWithdraw/bg/txtSynthesis"));
-        Assert.Equal("第1阶段", Text("PanelWithdraw/bg/txtStage"));
-        Assert.Equal(GameHost.HB.TotleRedMoney.ToString("f2") + "%", Text("PanelWithdraw/bg/txtMoney"));
+        Assert.Equal("合成植物：1", GameHost.Text("PanelWithdraw/bg/txtSynthesis"));
+        Assert.Equal("第1阶段", GameHost.Text("PanelWithdraw/bg/txtStage"));
+        Assert.Equal(GameHost.HB.TotleRedMoney.ToString("f2") + "%", GameHost.Text("PanelWithdraw/bg/txtMoney"));
         GameHost.Do("click PanelWithdraw/bg/btnWithdraw");
         Assert.Contains("toast: 余额不足，无法提现", GameHost.Output);
         GameHost.Do("click PanelWithdraw/bg/btnClose");

@@ -9,8 +9,6 @@ using Xunit;
 /// <summary>The screens' jobs, run with the player's commands through the scene MainMono starts.</summary>
 public class UiTests
 {
-    static bool Active(string path) { GameObject go = GameHost.Find(path); return go != null && go.activeInHierarchy; }
-    static string Text(string path) { return GameHost.Find(path).GetComponent<Text>().text; }
     static bool Interactable(string path) { return GameHost.Find(path).GetComponent<Button>().interactable; }
 
     [Fact]
@@ -18,7 +16,7 @@ public class UiTests
     {
         GameHost.Start();
         GameHost.Do("click btnOpen");
-        Assert.Equal("+20.00%", Text("Show/CurTxt"));
+        Assert.Equal("+20.00%", GameHost.Text("Show/CurTxt"));
         Assert.Equal(20f, GameHost.HB.TotleRedMoney);
         Assert.False(GameHost.HB.isNewUser);
         GameHost.Do("click btnSure");
@@ -42,25 +40,25 @@ public class UiTests
         Assert.Equal(0f, Time.timeScale);
         GameHost.Do("click createBtn");
         Assert.Equal(1, GameHost.Data.packList[1]);
-        Assert.True(Active("Canvas/UIPool/fingerItem"));
+        Assert.True(GameHost.Active("Canvas/UIPool/fingerItem"));
         GameHost.Drag(1, 0);
         GameHost.Do("wait 1");
         Assert.True(GameHost.HB.isCompleteSecondGuide);
         Assert.Equal(new[] { 2, 0 }, GameHost.Data.packList.Take(2));
         Assert.Equal(6, GameCtrl.Instance.transform.childCount);
         GameHost.Do("click PanelGetNewPlant/bg/btnClose\nclick openBtn\nclick BtnSure\nwait 15");
-        Assert.True(Active("PanelNoviceGuide/third"));
+        Assert.True(GameHost.Active("PanelNoviceGuide/third"));
         Assert.Equal(0f, Time.timeScale);
 
         GameHost.Do("down 140 260");
-        Assert.True(Active("PlantPool/YingTao"));
+        Assert.True(GameHost.Active("PlantPool/YingTao"));
         GameHost.Do("move 540 1000\nup 540 1000");
         Assert.True(GameHost.HB.isCompleteThirdGuide);
         Assert.Null(UIManager.Instance.GetPanel<PanelNoviceGuide>());
         Assert.Equal(1f, Time.timeScale);
         Assert.Equal(0, GameHost.Data.cherryCount);
         GameHost.Do("wait 1");
-        Assert.True(Active("TxPool/YingTaoBoomTX"));
+        Assert.True(GameHost.Active("TxPool/YingTaoBoomTX"));
     }
 
     [Fact]
@@ -77,7 +75,7 @@ public class UiTests
 
         GameHost.Data.coinsCount = "10";
         GameHost.Do("wait 2\nclick BuyBtn");
-        Assert.Equal(Const.Instance.tipList[0], Text("Canvas/UIPool/Tip"));
+        Assert.Equal(Const.Instance.tipList[0], GameHost.Text("Canvas/UIPool/Tip"));
         Assert.NotNull(UIManager.Instance.GetPanel<PanelGetCoin>());
         Assert.Equal(0, GameHost.Data.packList[3]);
     }
@@ -88,7 +86,7 @@ public class UiTests
         GameHost.StartPastGuide(1);
         MainMono mono = MainManager.Instance.Com;
         GameHost.Do("click SetBtn");
-        Assert.True(Active("btnYinYueBg/off"));
+        Assert.True(GameHost.Active("btnYinYueBg/off"));
         GameHost.Do("click btnYinYue\nclick btnYinYue\nclick btnYinXiao");
         Assert.Equal("false", PlayerPrefs.GetString("BGSoundSwitch"));
         Assert.Equal("true", PlayerPrefs.GetString("FMouseSwitch"));
@@ -97,8 +95,8 @@ public class UiTests
         GameHost.Start(keepSave: true);
         Assert.False(MainManager.Instance.Com.m_auBG.isPlaying);
         GameHost.Do("click SetBtn");
-        Assert.True(Active("btnYinYueBg/off"));
-        Assert.True(Active("btnYinXiaoBg/on"));
+        Assert.True(GameHost.Active("btnYinYueBg/off"));
+        Assert.True(GameHost.Active("btnYinXiaoBg/on"));
     }
 
     [Fact]
@@ -106,15 +104,15 @@ public class UiTests
     {
         GameHost.StartPastGuide(1);
         GameHost.Do("click SignBtn");
-        Assert.True(Active("redEnvelope1/currentImg"));
+        Assert.True(GameHost.Active("redEnvelope1/currentImg"));
         GameHost.Do("click signBtn");
         Assert.Null(UIManager.Instance.GetPanel<PanelSign>());
         Assert.Equal(2, GameHost.HB.NeedSignIndex);
         Assert.Equal(2f, GameHost.HB.TotleRedMoney, 3);
         Assert.Equal(1, GameHost.HB.taskSld[6]);
         GameHost.Do("click SignBtn");
-        Assert.False(Active("bg/signBtn"));
-        Assert.True(Active("redEnvelope1/getImg"));
+        Assert.False(GameHost.Active("bg/signBtn"));
+        Assert.True(GameHost.Active("redEnvelope1/getImg"));
     }
 
     [Fact]
@@ -126,9 +124,9 @@ public class UiTests
         Assert.False(Interactable("HBBtn"));
         GameHost.Do("wait 3");
         Assert.True(Interactable("HBBtn"));
-        Assert.Equal("可领取", Text("HBBtn/txtHBTime"));
+        Assert.Equal("可领取", GameHost.Text("HBBtn/txtHBTime"));
         GameHost.Do("click HBBtn");
-        Assert.True(Active("PanelRedEnvelope/Show"));
+        Assert.True(GameHost.Active("PanelRedEnvelope/Show"));
         Assert.True(GameHost.HB.TotleRedMoney > 0);
         Assert.Equal(1, GameHost.HB.taskSld[5]);
         Assert.False(Interactable("HBBtn"));
@@ -142,9 +140,9 @@ public class UiTests
         UIManager.Instance.SetRedEnvelopeCur(1.5f, false);
         GameHost.Do("click openBtn");
         Assert.Contains("ad: video_envelope (rewarded)", GameHost.Output);
-        Assert.Equal("+1.50%", Text("PanelRedEnvelope/Show/Cur"));
+        Assert.Equal("+1.50%", GameHost.Text("PanelRedEnvelope/Show/Cur"));
         Assert.Equal(1.5f, GameHost.HB.TotleRedMoney);
-        Assert.False(Active("Show/btns/BtnTriple"));
+        Assert.False(GameHost.Active("Show/btns/BtnTriple"));
         GameHost.Do("click BtnSure");
 
         GameHost.StartPastGuide(1, 51);
@@ -155,7 +153,7 @@ public class UiTests
         Assert.Equal(0, GameHost.Data.packList[1]);
         GameHost.Do("click BtnTriple");
         Assert.Equal(3 * once, GameHost.HB.TotleRedMoney, 4);
-        Assert.False(Active("Show/btns/BtnTriple"));
+        Assert.False(GameHost.Active("Show/btns/BtnTriple"));
     }
 
     [Fact]
@@ -166,21 +164,21 @@ public class UiTests
         Assert.Equal(2, GameHost.HB.freeCountByBox);
         Assert.Equal("Open", GameHost.Find("boxNormal").GetComponent<Animator>().state);
         GameHost.Do("wait 1.2");
-        Assert.True(Active("PanelRedEnvelope/Show"));
+        Assert.True(GameHost.Active("PanelRedEnvelope/Show"));
         GameHost.Do("click BtnExit");
         Assert.Equal("Close", GameHost.Find("boxNormal").GetComponent<Animator>().state);
 
         GameHost.Do("click btnTip");
-        Assert.False(Active("panelBox/boxNormal"));
+        Assert.False(GameHost.Active("panelBox/boxNormal"));
         GameHost.Do("click PanelBoxTip/bg/btnClose");
-        Assert.True(Active("panelBox/boxNormal"));
+        Assert.True(GameHost.Active("panelBox/boxNormal"));
         GameHost.Do("click panelBox/btnWithdraw");
         Assert.Contains("toast: 余额不足，无法提现", GameHost.Output);
 
         GameHost.Do("click panelBox/btnOpen\nwait 3.2");
         Assert.Equal(HB_DataManager.AdBoxesPerDay - 1, GameHost.HB.dayBoxCount);
         Assert.True(GameHost.HB.cashCountByBox > 0);
-        Assert.True(Active("panelPrize"));
+        Assert.True(GameHost.Active("panelPrize"));
         Assert.Equal(0f, Time.timeScale);
         GameHost.Do("click btnGet");
         Assert.Null(UIManager.Instance.GetPanel<PanelRedBox>());
@@ -192,15 +190,15 @@ public class UiTests
     {
         GameHost.StartPastGuide(1);
         GameHost.Do("click addCoinBtn");
-        Assert.Equal("7K", Text("bg/txtCoins"));
+        Assert.Equal("7K", GameHost.Text("bg/txtCoins"));
         GameHost.Do("click btnGet");
         Assert.Equal("8000", GameHost.Data.coinsCount);
         Assert.Null(UIManager.Instance.GetPanel<PanelGetCoin>());
 
         GameHost.Do("click UpBtn\nclick btnAd");
         Assert.Equal(2, GameHost.Data.cherryLv);
-        Assert.Equal("Lv:2", Text("bg/txtSkillLV"));
-        Assert.Equal(Const.Instance.tipList[6], Text("Canvas/UIPool/Tip"));
+        Assert.Equal("Lv:2", GameHost.Text("bg/txtSkillLV"));
+        Assert.Equal(Const.Instance.tipList[6], GameHost.Text("Canvas/UIPool/Tip"));
     }
 
     [Fact]
@@ -233,19 +231,19 @@ public class UiTests
 
         GameHost.Data.currentCanBuyCarLv = 5;
         UIManager.Instance.ShowPanel<PanelGetLvUpCar>(panelLevel.Window);
-        Assert.Equal("5", Text("PanelGetLvUpCar/bg/txtCarLv"));
+        Assert.Equal("5", GameHost.Text("PanelGetLvUpCar/bg/txtCarLv"));
         GameHost.Data.currentCanBuyCarLv = 1;
 
         UIManager.Instance.ShowPanel<PanelLvUp>(panelLevel.Window);
-        Assert.Equal("500", Text("PanelLvUp/bg/txtCoins"));
+        Assert.Equal("500", GameHost.Text("PanelLvUp/bg/txtCoins"));
         GameHost.Do("click PanelLvUp/bg/btnSure");
         Assert.Equal("1500", GameHost.Data.coinsCount);
 
         GameHost.Data.LastExitTimeChou = (Const.Instance.GetWorldTime() - 7200).ToString();
         UIManager.Instance.ShowPanel<PanelOutLine>(panelLevel.Window);
-        Assert.Equal("10.8K", Text("Bg/txtOutLineCoins"));
+        Assert.Equal("10.8K", GameHost.Text("Bg/txtOutLineCoins"));
         GameHost.Do("click btnLingQu");
         Assert.False(Interactable("btnADLingQu"));
-        Assert.True(Active("Bg/imgGold"));
+        Assert.True(GameHost.Active("Bg/imgGold"));
     }
 }
