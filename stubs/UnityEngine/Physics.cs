@@ -20,7 +20,7 @@ namespace UnityEngine
     public abstract class Collider : Component
     {
         public bool isTrigger;
-        [NonSerialized] bool m_enabled = true;
+        bool m_enabled = true;
         public bool enabled { get { return m_enabled; } set { m_enabled = value; } }
         public Rigidbody attachedRigidbody { get { return GetComponent<Rigidbody>(); } }
         internal bool Live { get { return m_enabled && !m_destroyed && gameObject.activeInHierarchy; } }
