@@ -223,7 +223,9 @@ public class UiTests
         Assert.Equal(GameState.Runtime, MainManager.Instance.State);
         GameHost.Do("click withdrawBtn");
         Assert.NotNull(UIManager.Instance.GetPanel<PanelWithdraw>());
-        GameHost.Do("click PanelWithdraw/bg/btnClose\nclick panel/backBtn");
+        GameHost.Do("click PanelWithdraw/bg/btnClose\nclick panel/btnTask");
+        Assert.NotNull(UIManager.Instance.GetPanel<PanelTask>());
+        GameHost.Do("click PanelTask/bg/btnClose\nclick panel/backBtn");
         Assert.Null(UIManager.Instance.GetPanel<PanelGame>());
 
         PanelGameOver over = UIManager.Instance.ShowPanel<PanelGameOver>();
