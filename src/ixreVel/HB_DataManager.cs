@@ -72,8 +72,8 @@ namespace ixreVel
             if (data.tasks[index] == 0)
             {
                 data.taskSld[index]++;
-                SaveByJson();
             }
+            SaveByJson();
         }
 
         public void UpdateWithdrawTaskDate(WithdrawTaskDateType type)
@@ -89,7 +89,6 @@ namespace ixreVel
         {
             data.vedioCount++;
             UpdateDailyTaskData(VedioTask);
-            SaveByJson();
         }
 
         /// <summary>
