@@ -85,7 +85,6 @@ namespace UnityEngine
         internal static double s_time, s_unscaledTime;
         public static float time { get { return (float)s_time; } }
         public static float unscaledTime { get { return (float)s_unscaledTime; } }
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
         public static float fixedDeltaTime = 0.02f;
         public static int frameCount { get; internal set; }
     }

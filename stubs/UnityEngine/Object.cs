@@ -83,7 +83,6 @@ namespace UnityEngine
                 Lifecycle.Deactivate(was);
             }
         }
-        public bool CompareTag(string t) { return tag == t; }
         /// <summary>An active object by its path from a scene root, or by name anywhere.</summary>
         public static GameObject Find(string path)
         {
@@ -152,7 +151,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>() { return m_gameObject.GetComponentInChildren<T>(); }
         public T GetComponentInChildren<T>(bool includeInactive) { return m_gameObject.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return m_gameObject.GetComponentsInChildren<T>(includeInactive); }
-        public bool CompareTag(string t) { return m_gameObject.tag == t; }
         public void SendMessage(string method, object arg = null) { m_gameObject.SendMessage(method, arg); }
     }
 

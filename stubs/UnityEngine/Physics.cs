@@ -136,7 +136,6 @@ namespace UnityEngine
             return hit.collider != null;
         }
         public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance) { return Raycast(ray, out hit, maxDistance, ~(1 << 2)); }
-        public static bool Raycast(Ray ray, out RaycastHit hit) { return Raycast(ray, out hit, float.MaxValue); }
 
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask)
         {

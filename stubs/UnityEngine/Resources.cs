@@ -1,4 +1,4 @@
-// Stand-in for Unity's asset and platform services: Resources.Load/LoadAll from the output's
+// Stand-in for Unity's asset and platform services: Resources.Load from the output's
 // Resources/ folder (views and prefabs are plain text, built into GameObject trees by ViewLoader),
 // layers from ProjectSettings/Layers.txt, PlayerPrefs and persistentDataPath kept in files, and
 // SceneManager.LoadScene running the scene builder the host registered under that name.
@@ -80,12 +80,6 @@ namespace UnityEngine
             if (!Index().TryGetValue(path, out var files)) return null;
             string file = files.FirstOrDefault(f => Fits(f, type));
             return file == null ? null : LoadFile(file, type);
-        }
-        public static T[] LoadAll<T>(string path) where T : Object
-        {
-            string prefix = path.TrimEnd('/') + "/";
-            return Index().Where(p => p.Key.StartsWith(prefix, StringComparison.Ordinal)).SelectMany(p => p.Value)
-                .Where(f => Fits(f, typeof(T))).Select(f => (T)LoadFile(f, typeof(T))).ToArray();
         }
         public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
     }
