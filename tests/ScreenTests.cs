@@ -26,9 +26,9 @@ public class ScreenTests
     }
 
     [Fact]
-    public void DoubleFireHalvesTheIntervalsForOneMinute()
+    public void DoubleFireHalvesTheIntervalsForOneMinuteBesideTheEnvelopeItem()
     {
-        GameHost.StartPastGuide(1, 2);
+        GameHost.StartPastGuide(1, 2, 51);
         GameHost.Do("click DoubleFireBtn\nclick PanelDoubleFire/bg/btnAd\nwait 1.1");
         PlantItemCtrl shell = GameCtrl.Instance.Packs.GetChild(1).GetChild(0).GetComponent<PlantItemCtrl>();
         Assert.True(GameCtrl.Instance.DoubleFire);

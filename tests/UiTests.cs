@@ -62,6 +62,19 @@ public class UiTests
     }
 
     [Fact]
+    public void AGuideResumedAtTheThirdStepStillStartsTheWaves()
+    {
+        GameHost.Start();
+        GameHost.Do("click btnOpen\nclick btnSure\nclick createBtn");
+        GameHost.Start(keepSave: true);
+        Assert.True(GameHost.Active("PanelNoviceGuide/third"));
+        GameHost.Do("down 140 260\nmove 540 1000\nup 540 1000\nwait 1");
+        Assert.Equal(6, GameCtrl.Instance.transform.childCount);
+        GameHost.Start(keepSave: true);
+        Assert.Equal(6, GameCtrl.Instance.transform.childCount);
+    }
+
+    [Fact]
     public void BuyingAPlantChargesItsPriceAndTipsWhenCoinsOrRoomRunOut()
     {
         GameHost.StartPastGuide(1);
@@ -247,5 +260,16 @@ public class UiTests
         GameHost.Do("click btnLingQu");
         Assert.False(Interactable("btnADLingQu"));
         Assert.True(GameHost.Active("Bg/imgGold"));
+    }
+
+    [Fact]
+    public void TheCameraIsForcedIntoPlaceBeforeAnyMove()
+    {
+        GameHost.StartPastGuide(1);
+        CameraHandle handle = new CameraHandle();
+        handle.SetMandatoryCamera(new Vector3(1, 2, 3));
+        handle.SetMandatoryCameraRota(new Vector3(0, 90, 0));
+        Assert.Equal(new Vector3(1, 2, 3), Camera.main.transform.position);
+        Assert.Equal(Vector3.right, Camera.main.transform.forward);
     }
 }

@@ -181,6 +181,12 @@ namespace ixreVel
         /// </summary>
         void __PressUp(GameObject go)
         {
+            // A guide resumed at this step skipped the second one, which starts the waves.
+            if (!data.isCompleteSecondGuide)
+            {
+                data.isCompleteSecondGuide = true;
+                GameCtrl.Instance.LoadEnemyCreate();
+            }
             data.isCompleteThirdGuide = true;
             HB_DataManager.Instance.SaveByJson();
             Time.timeScale = 1;

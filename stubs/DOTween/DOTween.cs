@@ -1,5 +1,6 @@
 // Stand-in for DOTween (DG.Tweening): the tweens the game calls, advanced once a frame on scaled or
-// unscaled time, with eases, OnComplete and Pause; a tween whose target is destroyed is dropped.
+// unscaled time, with eases, OnComplete and Pause (an extension, so a null tween may be paused); a
+// tween whose target is destroyed is dropped.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -20,7 +21,6 @@ namespace DG.Tweening
         internal UnityEngine.Object m_target;
         internal Action m_capture;
         internal Action<float> m_apply;
-        public void Pause() { m_paused = true; }
     }
 
     public class Tweener : Tween
@@ -28,7 +28,6 @@ namespace DG.Tweening
         public Tweener SetEase(Ease ease) { m_ease = ease; return this; }
         public Tweener SetUpdate(bool isIndependentUpdate) { m_unscaled = isIndependentUpdate; return this; }
         public Tweener OnComplete(TweenCallback action) { m_onComplete = action; return this; }
-        public new Tweener Pause() { base.Pause(); return this; }
     }
 
     public static class DOTween
@@ -79,6 +78,12 @@ namespace DG.Tweening
             }
             s_tweens.RemoveAll(t => t.m_done);
         }
+    }
+
+    public static class TweenExtensions
+    {
+        /// <summary>Pauses the tween; a null tween is left alone.</summary>
+        public static T Pause<T>(this T t) where T : Tween { if (t != null) t.m_paused = true; return t; }
     }
 
     public static class ShortcutExtensions
