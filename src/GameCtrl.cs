@@ -351,9 +351,10 @@ public class GameCtrl : MonoSingleton<GameCtrl>
 
     public void OpenAIHeCheng()
     {
-        // The boost lasts 180 s of real time. Calling again resets the timer and starts a second
-        // coroutine without stopping the running one.
+        // The boost lasts 180 s of real time. Calling again resets the timer and restarts the
+        // countdown, so one coroutine runs at a time.
         AIHeChengTime = 180;
+        StopCoroutine("AITime");
         StartCoroutine("AITime");
     }
 
@@ -405,6 +406,7 @@ public class GameCtrl : MonoSingleton<GameCtrl>
                 Packs.GetChild(i).GetChild(0).GetComponent<PlantItemCtrl>().DoubleFireCtrl(true);
             }
         }
+        StopCoroutine("__DoubleFire");
         StartCoroutine("__DoubleFire");
     }
 

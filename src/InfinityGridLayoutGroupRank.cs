@@ -121,8 +121,8 @@ public class InfinityGridLayoutGroupRank : MonoBehaviour
             transform.GetChild(i).gameObject.SetActive(true);
             children.Add(transform.GetChild(i).GetComponent<RectTransform>());
 
-            //回调赋值
-            UpdateChildrenCallback(children.Count - 1, transform.GetChild(i));
+            //回调赋值: only cells within amount get data
+            if (children.Count - 1 < amount) UpdateChildrenCallback(children.Count - 1, transform.GetChild(i));
         }
         startPosition = rectTransform.anchoredPosition;
         // realIndex is the data index of the last cell in use.
@@ -130,7 +130,7 @@ public class InfinityGridLayoutGroupRank : MonoBehaviour
         hasInit = true;
 
         //显示或者隐藏任务
-        for (int i = 0; i < minAmount; i++)
+        for (int i = 0; i < minAmount && i < children.Count; i++)
         {
             children[i].gameObject.SetActive(i < amount);
         }

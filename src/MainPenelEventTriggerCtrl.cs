@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using DG.Tweening;
 using PathologicalGames;
 using ixreVel;
@@ -18,7 +19,10 @@ public class MainPenelEventTriggerCtrl : MonoBehaviour
     Ray ray;
     RaycastHit hit;
 
-    GameObject yingTao;
+    /// <summary>
+    /// Released bombs waiting for their blast, oldest first; each Boom takes the oldest.
+    /// </summary>
+    Queue<GameObject> yingTao = new Queue<GameObject>();
 
     private void Awake()
     {
@@ -47,7 +51,7 @@ public class MainPenelEventTriggerCtrl : MonoBehaviour
 
             if (Physics.Raycast(ray, out hit, 100f, (1 << LayerMask.NameToLayer("Plane"))))
             {
-                yingTao = currentBall = PoolManager.Pools["PlantPool"].Spawn("YingTao").gameObject;
+                currentBall = PoolManager.Pools["PlantPool"].Spawn("YingTao").gameObject;
 
                 currentBall.transform.position = hit.point;
             }
@@ -66,7 +70,7 @@ public class MainPenelEventTriggerCtrl : MonoBehaviour
 
             if (Physics.Raycast(ray, out hit, 100f, (1 << LayerMask.NameToLayer("Plane"))))
             {
-                yingTao = currentBall = PoolManager.Pools["PlantPool"].Spawn("YingTao").gameObject;
+                currentBall = PoolManager.Pools["PlantPool"].Spawn("YingTao").gameObject;
 
                 currentBall.transform.position = hit.point;
             }
@@ -105,7 +109,8 @@ public class MainPenelEventTriggerCtrl : MonoBehaviour
                 currentBall.GetComponent<Animator>().SetTrigger("skill");
 
                 // currentBall is cleared but yingTao keeps the reference, so Boom can still find
-                // the bomb.
+                // the bomb while a new one is dragged.
+                yingTao.Enqueue(currentBall);
                 currentBall = null;
 
                 gameData.cherryCount--;
@@ -124,13 +129,14 @@ public class MainPenelEventTriggerCtrl : MonoBehaviour
         Transform tf = PoolManager.Pools["TxPool"].Spawn("YingTaoBoomTX");
 
         // The effect and the blast centre sit at the bomb's position flattened to y = 0.
-        offect = yingTao.transform.position;
+        GameObject ball = yingTao.Dequeue();
+        offect = ball.transform.position;
         offect.y = 0f;
         tf.position = offect;
 
         // The bomb is despawned before the overlap test, which uses the saved position and not the
         // object.
-        PoolManager.Pools["PlantPool"].Despawn(yingTao.transform);
+        PoolManager.Pools["PlantPool"].Despawn(ball.transform);
 
         var colls = Physics.OverlapSphere(offect, 3f, (1 << LayerMask.NameToLayer("Enemy")));
 

@@ -10,6 +10,11 @@ public class MutliFingersScreenTouch : MonoBehaviour {
 		EasyTouch.On_TouchStart += On_TouchStart;
     }
 
+    void OnDisable()
+    {
+		EasyTouch.On_TouchStart -= On_TouchStart;
+    }
+
     void OnDestroy()
     {
 		EasyTouch.On_TouchStart -= On_TouchStart;

@@ -32,7 +32,7 @@ public class Test : MonoBehaviour
         // Returns false when the ray misses the rect's plane, so the rect then stays where it is.
         if ( RectTransformUtility.ScreenPointToLocalPointInRectangle(transform.GetComponent<RectTransform>(), pos, m_uiCamera, out localPos))
         {
-            transform.position = localPos;
+            transform.position = transform.TransformPoint(localPos);
             print(localPos);
         }
 

@@ -133,22 +133,28 @@ public class BattleTests
         Assert.Equal("hb", GameCtrl.Instance.Packs.GetChild(GameHost.Data.packList.IndexOf(51)).GetChild(0).tag);
     }
 
+    static int Bombs() { return PoolManager.Pools["PlantPool"].transform.Cast<Transform>().Count(t => t.name == "YingTao" && t.gameObject.activeSelf); }
+
     [Fact]
     public void TheCherryBombHitsEnemiesNearWhereItIsReleasedOrIsCancelledOnItsButton()
     {
         GameHost.StartPastGuide(1);
-        GameHost.Data.cherryCount = 2;
-        EnemyBase hit = Enemy("Enemy8", 6, -5), spared = Enemy("Enemy1", -6, -5);
-        Vector3 p = Camera.main.WorldToScreenPoint(new Vector3(6, 0, -5.5f));
-        GameHost.Do("down 140 260\nmove 140 500\nmove " + (int)p.x + " " + (int)p.y + "\nup " + (int)p.x + " " + (int)p.y + "\nwait 0.7");
+        GameHost.Data.cherryCount = 3;
+        EnemyBase hit = Enemy("Enemy8", 6, -5), spared = Enemy("Enemy8", -6, -5);
+        Vector3 p = Camera.main.WorldToScreenPoint(new Vector3(6, 0, -5.5f)), q = Camera.main.WorldToScreenPoint(new Vector3(-6, 0, -8));
+        GameHost.Do("down 140 260\nmove 140 500\nmove " + (int)p.x + " " + (int)p.y + "\nup " + (int)p.x + " " + (int)p.y);
+        GameHost.Do("down 140 260\nmove 140 500\nmove " + (int)q.x + " " + (int)q.y + "\nwait 0.7");
         Assert.True(hit.isDie);
         Assert.False(spared.isDie);
+        Assert.Equal(2, GameHost.Data.cherryCount);
+        GameHost.Do("up " + (int)q.x + " " + (int)q.y + "\nwait 0.7");
+        Assert.True(spared.isDie);
         Assert.Equal(1, GameHost.Data.cherryCount);
 
         GameHost.Do("down 140 260\nmove 140 500");
-        Assert.True(GameHost.Active("PlantPool/YingTao"));
+        Assert.Equal(1, Bombs());
         GameHost.Do("move 140 260\nup 140 260\nwait 1");
-        Assert.False(GameHost.Active("PlantPool/YingTao"));
+        Assert.Equal(0, Bombs());
         Assert.Equal(1, GameHost.Data.cherryCount);
     }
 

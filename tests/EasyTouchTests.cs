@@ -91,6 +91,8 @@ public class EasyTouchTests
         Engine.Step();
         Vector3 p = Camera.main.WorldToScreenPoint(Cubes()[0].transform.position);
         Assert.Equal(new Vector2(p.x, p.y), (Vector2)rect.position);
+        Engine.Step();
+        Assert.Equal(new Vector2(p.x, p.y), (Vector2)rect.position);
 
         Vector3 at = rect.position;
         GameHost.Do("move " + (int)at.x + " " + (int)at.y);

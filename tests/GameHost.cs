@@ -26,7 +26,7 @@ public static class GameHost
                 if (b.IsGenericType && b.GetGenericTypeDefinition() == typeof(Singleton<>))
                     b.GetField("instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         typeof(MainManager).GetField("instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-        lygame.LyAds.NoFill = false;
+        lygame.LyAds.NoFill = lygame.LyAds.ClosedEarly = false;
         Output = new List<string>();
         UnityEngine.Debug.Output = s => Output.Add(s);
         UnityEngine.Random.InitState(7);

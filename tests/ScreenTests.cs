@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using ixreVel;
 using UnityEngine;
@@ -20,7 +21,9 @@ public class ScreenTests
         GameHost.Do("wait 4");
         Assert.Equal(3, GameHost.Data.packList.Max());
         Assert.Equal(2, GameHost.Data.packList.Count(v => v > 0));
-        GameHost.Do("wait 177");
+        GameHost.Do("click AiHeChengBtn\nclick PanelAIHeCheng/bg/btnAd\nwait 90");
+        Assert.InRange(GameCtrl.Instance.AIHeChengTime, 85, 91);
+        GameHost.Do("wait 93");
         Assert.Equal(0, GameCtrl.Instance.AIHeChengTime);
         Assert.Equal("", GameHost.Text("AiHeChengBtn/aiTimeTxt"));
     }
@@ -67,6 +70,27 @@ public class ScreenTests
         Assert.Equal(Enumerable.Range(1, 8), ShopIds());
         GameHost.Do("click PanelShop/bg/btnClose");
         Assert.Equal(1f, Time.timeScale);
+    }
+
+    [Fact]
+    public void TheShopGridFillsOnlyTheCellsItHasDataForAndHidesTheRest()
+    {
+        GameHost.StartPastGuide(1);
+        var lines = new List<string> { "ui", ". rect=0,0,900,800 | ScrollRect content=@Viewport/Content", "Viewport",
+            "Viewport/Content rect=0,0,900,800 pivot=0.5,1 | GridLayoutGroup cellSize=900,180 spacing=0,20 constraint=FixedColumnCount constraintCount=1 | ContentSizeFitter | InfinityGridLayoutGroupRank minAmount=6" };
+        for (int i = 0; i < 4; i++) lines.Add("Viewport/Content/cell" + i + " rect=0,0,900,180");
+        RectTransform content = (RectTransform)Object.Instantiate(ViewLoader.Load("Grid", lines)).transform.Find("Viewport/Content");
+        float height = content.sizeDelta.y;
+        string[] data = { "a", "b" };
+        var shown = new List<string>();
+        InfinityGridLayoutGroupRank grid = content.GetComponent<InfinityGridLayoutGroupRank>();
+        grid.updateChildrenCallback = (index, cell) => shown.Add(data[index]);
+        GameHost.Do("wait 0.1");
+        grid.SetAmount(2);
+        GameHost.Do("wait 0.1");
+        Assert.Equal(data, shown);
+        Assert.Equal(new[] { true, true, false, false }, Enumerable.Range(0, 4).Select(i => content.GetChild(i).gameObject.activeSelf));
+        Assert.Equal(height - 4 * 200, content.sizeDelta.y);
     }
 
     [Fact]

@@ -80,10 +80,10 @@ public class UiTests
         GameHost.StartPastGuide(1);
         GameHost.Do("click BuyBtn");
         Assert.Equal(1, GameHost.Data.packList[1]);
-        Assert.Equal("1000", GameHost.Data.coinsCount);
+        Assert.Equal("900", GameHost.Data.coinsCount);
         Assert.Equal("107", GameHost.Data.currentPriceList[0]);
         GameHost.Do("click BuyBtn");
-        Assert.Equal("893", GameHost.Data.coinsCount);
+        Assert.Equal("793", GameHost.Data.coinsCount);
         Assert.Equal("114", GameHost.Data.currentPriceList[0]);
 
         GameHost.Data.coinsCount = "10";
@@ -149,14 +149,17 @@ public class UiTests
     public void ARedEnvelopeOpensPlainByAdOrTripledAtOnce()
     {
         GameHost.StartPastGuide(1);
+        MainManager.Instance.State = GameState.Runtime;
         UIManager.Instance.ShowPanel<PanelRedEnvelope>(panelLevel.Window);
         UIManager.Instance.SetRedEnvelopeCur(1.5f, false);
+        Assert.Equal(GameState.Stop, MainManager.Instance.State);
         GameHost.Do("click openBtn");
         Assert.Contains("ad: video_envelope (rewarded)", GameHost.Output);
         Assert.Equal("+1.50%", GameHost.Text("PanelRedEnvelope/Show/Cur"));
         Assert.Equal(1.5f, GameHost.HB.TotleRedMoney);
         Assert.False(GameHost.Active("Show/btns/BtnTriple"));
         GameHost.Do("click BtnSure");
+        Assert.Equal(GameState.Runtime, MainManager.Instance.State);
 
         GameHost.StartPastGuide(1, 51);
         GameHost.Drag(1, 1);
@@ -188,11 +191,20 @@ public class UiTests
         GameHost.Do("click panelBox/btnWithdraw");
         Assert.Contains("toast: 余额不足，无法提现", GameHost.Output);
 
+        lygame.LyAds.ClosedEarly = true;
+        GameHost.Do("click panelBox/btnOpen");
+        Assert.True(Interactable("panelBox/btnOpen"));
+        Assert.Equal(HB_DataManager.AdBoxesPerDay, GameHost.HB.dayBoxCount);
+        lygame.LyAds.ClosedEarly = false;
         GameHost.Do("click panelBox/btnOpen\nwait 3.2");
         Assert.Equal(HB_DataManager.AdBoxesPerDay - 1, GameHost.HB.dayBoxCount);
         Assert.True(GameHost.HB.cashCountByBox > 0);
         Assert.True(GameHost.Active("panelPrize"));
         Assert.Equal(0f, Time.timeScale);
+        lygame.LyAds.ClosedEarly = true;
+        GameHost.Do("click btnTriple");
+        Assert.True(Interactable("btnTriple"));
+        lygame.LyAds.ClosedEarly = false;
         GameHost.Do("click btnGet");
         Assert.Null(UIManager.Instance.GetPanel<PanelRedBox>());
         Assert.Equal(1f, Time.timeScale);

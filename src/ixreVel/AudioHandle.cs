@@ -25,7 +25,7 @@ namespace ixreVel
         private AudioSource audioBg;
         private AudioSource audioFrLoop;
         private int CurBgIndex;
-        private int CurIndexLoop;
+        private int CurIndexLoop = -1;
         private List<int> m_listCurIndex;
         /// <summary>
         /// SetCom must be called first because every source is read from Com. CurBgIndex starts at

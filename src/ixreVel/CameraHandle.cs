@@ -114,6 +114,7 @@ namespace ixreVel
         private void __SetMandatoryCameraRota(Vector3 rota)
         {
             tweener.Pause();
+            rotaTweener.Pause();
             tweener = null;
             m_isMoveing = false;
             m_camMain.transform.rotation = Quaternion.Euler(rota);
@@ -125,6 +126,7 @@ namespace ixreVel
             m_camMain.transform.rotation = Quaternion.Euler(Vector3.zero);
         }
         private Tweener tweener;
+        private Tweener rotaTweener;
         private void __AnimSetToPos(Vector3 pos, float time, Vector3 rota, Action callback = null)
         {
             DoTweenMove(pos, rota, time, callback); ;
@@ -138,7 +140,7 @@ namespace ixreVel
         private void DoTweenMove(Vector3 pos, Vector3 rota, float time, Action callback = null)
         {
             // The callback runs only for accepted moves; ignored calls never call back. The
-            // rotation tween is not tracked by the flag.
+            // rotation tween is not tracked by the flag; a forced rotation pauses it.
             if (!m_isMoveing)
             {
                 m_isMoveing = true;
@@ -147,7 +149,7 @@ namespace ixreVel
                     m_isMoveing = false;
                     if (callback != null) callback();
                 });
-                m_camMain.transform.DORotate(rota, time);
+                rotaTweener = m_camMain.transform.DORotate(rota, time);
             }
         }
 

@@ -325,10 +325,11 @@ namespace ixreVel
 
 
                 // Coins and prices are kept as decimal strings and converted to ulong for every
-                // comparison and subtraction.
-                if (Convert.ToUInt64(gameData.coinsCount) >= Convert.ToUInt64(gameData.currentPriceList[lv - 1]))
+                // comparison and subtraction. A stored 0 charges the base config price, as shown.
+                ulong price = Convert.ToUInt64(gameData.currentPriceList[lv - 1]) == 0 ? Singleton<BinDataReader>.Instance.GetPlantConfigData(lv).BasicCoins : Convert.ToUInt64(gameData.currentPriceList[lv - 1]);
+                if (Convert.ToUInt64(gameData.coinsCount) >= price)
                 {
-                    gameData.coinsCount = (Convert.ToUInt64(gameData.coinsCount) - Convert.ToUInt64(gameData.currentPriceList[lv - 1])).ToString();
+                    gameData.coinsCount = (Convert.ToUInt64(gameData.coinsCount) - price).ToString();
 
 
                     // A stored price of 0 means the base config price was paid, so the next price
@@ -682,8 +683,7 @@ namespace ixreVel
             }
             TaskBtn.gameObject.GetComponent<Animator>().enabled = isRedDot;
             TaskBtn.transform.GetChild(1).gameObject.SetActive(isRedDot);
-            // Polls every 2 seconds; the returned handle is kept, but _RemoveAtAll does not cancel
-            // it.
+            // Polls every 2 seconds; the returned handle is kept so _RemoveAtAll can cancel it.
             strDe = ToolsManager.Instance.DelayCall(2, _UpdateRedDotTip);
         }
         #endregion
@@ -746,6 +746,7 @@ namespace ixreVel
             {
                 ToolsManager.Instance.RemoveAllDelay(bossDelay);
             }
+            ToolsManager.Instance.RemoveAllDelay(strDe);
         }
     }
 }

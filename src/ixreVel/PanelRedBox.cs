@@ -119,9 +119,6 @@ namespace ixreVel
             if (data.freeCountByBox > 0)
             {
                 m_aniNormal.Play("Open");
-                // The button is re-enabled in __NormalPrizeCol once the one-second open animation
-                // has played.
-                m_btnopenByFree.interactable = false;
                 // The free count is only lowered when it is above zero, so it never goes negative.
                 data.freeCountByBox--;
                 ToolsManager.Instance.PlayAudio(11);
@@ -129,6 +126,9 @@ namespace ixreVel
                 HB_DataManager.Instance.UpdateDailyTaskData(7);
             }
             __UpdateUI();
+            // The button is re-enabled in __NormalPrizeCol once the one-second open animation
+            // has played.
+            m_btnopenByFree.interactable = false;
         }
 
         /// <summary>
@@ -148,13 +148,14 @@ namespace ixreVel
                      else
                      {
                          // The ad button is disabled while the ad plays, blocking a second
-                         // request; a rewarded close re-enables it.
+                         // request; closing the ad re-enables it.
                          m_btnOpneByAd.interactable = false;
                      }
                  };
             OnAdClosedCallback callback1 =
               delegate (bool isReward)
               {
+                  m_btnOpneByAd.interactable = true;
                   if (isReward)
                   {
                       // The daily count is lowered only on a rewarded close, not when the ad
@@ -162,7 +163,6 @@ namespace ixreVel
                       data.dayBoxCount--;
                       m_aniSpecial.enabled = true;
                       m_aniSpecialMove.enabled = true;
-                      m_btnOpneByAd.interactable = true;
                       m_panelBox.SetActive(false);
                       // The sound at 1 and the prize view at 3 are timed against the special box's
                       // animation.
@@ -231,9 +231,9 @@ namespace ixreVel
             OnAdClosedCallback callback1 =
               delegate (bool isReward)
               {
+                  m_btnTriple.interactable = true;
                   if (isReward)
                   {
-                      m_btnTriple.interactable = true;
                       // Adding 2× on top of the 1× already credited brings the total to 3×; e.g.
                       // 0.20 adds 0.40 and shows 0.60.
                       data.cashCountByBox += __money * 2;

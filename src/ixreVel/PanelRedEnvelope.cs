@@ -5,8 +5,8 @@ using UnityEngine.UI;
 namespace ixreVel
 {
     /// <summary>
-    /// Red-envelope reward panel with a closed "obtainUI" view and an opened "Show" view. Time is
-    /// frozen while it is up and restored in _OnDestroy.
+    /// Red-envelope reward panel with a closed "obtainUI" view and an opened "Show" view. Time and
+    /// the game state are frozen while it is up and restored in _OnDestroy.
     /// </summary>
     public class PanelRedEnvelope : BasePanel
     {
@@ -72,8 +72,8 @@ namespace ixreVel
             m_btnTriple.gameObject.SetActive(false);
             m_isTriple = false;
 
-            // Remember the state on entry. Only Runtime is changed to Stop; any other state is
-            // left as it is.
+            // Remember the state on entry, restored in _OnDestroy. Only Runtime is changed to Stop;
+            // any other state is left as it is.
             m_originState = MainManager.Instance.State;
             if (m_originState == GameState.Runtime)
             {
@@ -320,6 +320,7 @@ namespace ixreVel
         {
             base._OnDestroy();
             Time.timeScale = 1;
+            MainManager.Instance.State = m_originState;
             lygame.LyAds.closeAllBannerAd();
         }
     }

@@ -67,7 +67,7 @@ namespace ixreVel {
             else {
                 btnChongLvUp.interactable = true;
                 // Level 0 costs 1000, level 1 costs 1650, and level 10 costs about 149,500.
-                chongPrice = (ulong)(1000 * Math.Pow(1.65f, gameData.ChongCiLv));
+                chongPrice = (ulong)(1000 * Math.Pow(1.65, gameData.ChongCiLv));
                 Grids.GetChild(0).GetChild(1).GetComponent<Text>().text = "极速狂飙 Lv" + gameData.ChongCiLv;
                 // Current and next boost duration, 0.1s per level. Level 5 shows "0.5s" and then
                 // "0.6s".
@@ -86,7 +86,7 @@ namespace ixreVel {
             }
             else {
                 btnIncomeLvUp.interactable = true;
-                incomePrice = (ulong)(1000 * Math.Pow(1.65f, gameData.IncomeLv));
+                incomePrice = (ulong)(1000 * Math.Pow(1.65, gameData.IncomeLv));
                 Grids.GetChild(1).GetChild(1).GetComponent<Text>().text = "理财大师 Lv" + gameData.IncomeLv;
                 // Current and next bonus at 2% per level. Level 7 shows "14%" and then "16%".
                 Grids.GetChild(1).GetChild(2).GetComponent<Text>().text = (2f * gameData.IncomeLv) + "%";
