@@ -12,13 +12,13 @@ public class CoinCtrl : MonoBehaviour
     private void OnEnable()
     {
         GetComponent<Rigidbody>().velocity = Vector3.zero;
-        MonoSingleton<GameCtrl>.Instance.Coins.Add(gameObject);
+        GameCtrl.Instance.Coins.Add(gameObject);
     }
 
     public void Recycle()
     {
         GameData gameData = DataManager.Instance.data;
-        MonoSingleton<GameCtrl>.Instance.Coins.Remove(gameObject);
+        GameCtrl.Instance.Coins.Remove(gameObject);
         gameData.coinsCount = (Convert.ToUInt64(gameData.coinsCount) + BinDataReader.Instance.GetPlantConfigData(gameData.currentCanBuyCarLv).BasicCoins).ToString();
         DataManager.Instance.SaveByJson();
         PoolManager.Pools["TxPool"].Despawn(transform);

@@ -24,14 +24,14 @@ public class EnemyBase : MonoBehaviour
     {
         isDie = false;
         hp = (ulong)(baseHp * System.Math.Pow(1.4, DataManager.Instance.data.currentLV - 1));
-        MonoSingleton<GameCtrl>.Instance.Enemys.Add(gameObject);
+        GameCtrl.Instance.Enemys.Add(gameObject);
     }
 
     private void OnDisable()
     {
-        if (MonoSingleton<GameCtrl>.Instance != null)
+        if (GameCtrl.Instance != null)
         {
-            MonoSingleton<GameCtrl>.Instance.Enemys.Remove(gameObject);
+            GameCtrl.Instance.Enemys.Remove(gameObject);
         }
     }
 
@@ -42,11 +42,11 @@ public class EnemyBase : MonoBehaviour
 
     private void OnTriggerEnter(Collider other)
     {
-        if (!isDie && other.gameObject == MonoSingleton<GameCtrl>.Instance.DianWang)
+        if (!isDie && other.gameObject == GameCtrl.Instance.DianWang)
         {
-            if (MonoSingleton<GameCtrl>.Instance.IsPlaying)
+            if (GameCtrl.Instance.IsPlaying)
             {
-                MonoSingleton<GameCtrl>.Instance.DianWangMove();
+                GameCtrl.Instance.DianWangMove();
             }
             Die();
         }
@@ -74,10 +74,10 @@ public class EnemyBase : MonoBehaviour
         else if (EnemyID >= 8) ToolsManager.Instance.PlayAudio(18 + EnemyID % 2);
         else ToolsManager.Instance.PlayAudio(12 + (EnemyID - 1) % 6);
 
-        MonoSingleton<GameCtrl>.Instance.CherrySld += cherryValue;
-        if (MonoSingleton<GameCtrl>.Instance.CherrySld >= 100)
+        GameCtrl.Instance.CherrySld += cherryValue;
+        if (GameCtrl.Instance.CherrySld >= 100)
         {
-            MonoSingleton<GameCtrl>.Instance.CherrySld = 0;
+            GameCtrl.Instance.CherrySld = 0;
             if (gameData.cherryCount < 3)
             {
                 gameData.cherryCount++;
@@ -86,11 +86,11 @@ public class EnemyBase : MonoBehaviour
         }
 
         // A boss swept away by a lost round passes nothing.
-        if (EnemyID >= 14 && MonoSingleton<GameCtrl>.Instance.IsPlaying)
+        if (EnemyID >= 14 && GameCtrl.Instance.IsPlaying)
         {
             gameData.currentLV++;
             DataManager.Instance.SaveByJson();
-            MonoSingleton<GameCtrl>.Instance.Pass();
+            GameCtrl.Instance.Pass();
         }
         PoolManager.Pools["EnemyPool"].Despawn(transform);
     }

@@ -369,16 +369,16 @@ public class GameCtrl : MonoSingleton<GameCtrl>
             {
                 for (int i = 0; i < gameData.packList.Count; i++)
                 {
-                    if (gameData.packList[i] > 0 && !MonoSingleton<GameCtrl>.Instance.Packs.GetChild(i).GetChild(0).GetComponent<PlantItemCtrl>().isDrag)
+                    if (gameData.packList[i] > 0 && !Packs.GetChild(i).GetChild(0).GetComponent<PlantItemCtrl>().isDrag)
                     {
                         //遍历枪支 判断是否有相同等级的枪可以融合
                         for (int j = i + 1; j < gameData.packList.Count; j++)
                         {
-                            if (gameData.packList[j] < 50 && gameData.packList[j] == gameData.packList[i] && !MonoSingleton<GameCtrl>.Instance.Packs.GetChild(j).GetChild(0).GetComponent<PlantItemCtrl>().isDrag)
+                            if (gameData.packList[j] < 50 && gameData.packList[j] == gameData.packList[i] && !Packs.GetChild(j).GetChild(0).GetComponent<PlantItemCtrl>().isDrag)
                             {
                                 // j is passed as the first index, so the merged turret lands in
                                 // the lower slot i.
-                                MonoSingleton<GameCtrl>.Instance.RongHe(gameData.packList[i], j, i);
+                                RongHe(gameData.packList[i], j, i);
                                 // Setting i = 20 ends the outer loop, so at most one merge starts
                                 // each second. This relies on the backpack holding 20 slots or
                                 // fewer.

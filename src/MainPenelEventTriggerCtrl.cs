@@ -26,7 +26,7 @@ public class MainPenelEventTriggerCtrl : MonoBehaviour
 
     private void Awake()
     {
-        gameData = Singleton<DataManager>.Instance.data;
+        gameData = DataManager.Instance.data;
     }
 
     public void SellImgEnter()
@@ -114,7 +114,7 @@ public class MainPenelEventTriggerCtrl : MonoBehaviour
                 currentBall = null;
 
                 gameData.cherryCount--;
-                Singleton<DataManager>.Instance.SaveByJson();
+                DataManager.Instance.SaveByJson();
 
                 Invoke("Boom", 0.6f);
             }
@@ -144,7 +144,7 @@ public class MainPenelEventTriggerCtrl : MonoBehaviour
         {
             // Each enemy within radius 3 takes eight times the attack value configured for the
             // current cherryLv.
-            item.transform.GetComponent<EnemyBase>().BeAttack(Singleton<BinDataReader>.Instance.GetPlantConfigData(gameData.cherryLv).AttackValue * 8);
+            item.transform.GetComponent<EnemyBase>().BeAttack(BinDataReader.Instance.GetPlantConfigData(gameData.cherryLv).AttackValue * 8);
         }
     }
 }

@@ -89,8 +89,8 @@ public class PlantItemCtrl : MonoBehaviour
             // Update(0) applies the animator's reset state right away on reuse.
             animator.Update(0);
 
-            attackInterval = Singleton<BinDataReader>.Instance.GetPlantConfigData(itemLv).AttackInterval;
-            attackValue = Singleton<BinDataReader>.Instance.GetPlantConfigData(itemLv).AttackValue;
+            attackInterval = BinDataReader.Instance.GetPlantConfigData(itemLv).AttackInterval;
+            attackValue = BinDataReader.Instance.GetPlantConfigData(itemLv).AttackValue;
 
             if (Fire)
             {
@@ -102,7 +102,7 @@ public class PlantItemCtrl : MonoBehaviour
             StartAttack();
             // Run after the config load so the halved interval from double fire is not
             // overwritten.
-            if (MonoSingleton<GameCtrl>.Instance.DoubleFire)
+            if (GameCtrl.Instance.DoubleFire)
             {
                 DoubleFireCtrl(true);
             }
@@ -136,14 +136,14 @@ public class PlantItemCtrl : MonoBehaviour
             ChooseEnemy();
             // Called every frame. It puts the interval back to the config value once the boost
             // ends.
-            if (!MonoSingleton<GameCtrl>.Instance.DoubleFire)
+            if (!GameCtrl.Instance.DoubleFire)
             {
                 DoubleFireCtrl(false);
             }
             //旋转炮塔，看着怪物攻击
             if (attackType == AttackType.jiGuang)
             {
-                if (Enemy && isAttack && MonoSingleton<GameCtrl>.Instance.IsPlaying)
+                if (Enemy && isAttack && GameCtrl.Instance.IsPlaying)
                 {
                         enemyBase = Enemy.GetComponent<EnemyBase>();
                     transform.GetChild(0).LookAt(Enemy.transform.position);
@@ -207,7 +207,7 @@ public class PlantItemCtrl : MonoBehaviour
             }
             else
             {
-                if (Enemy && isAttack && MonoSingleton<GameCtrl>.Instance.IsPlaying)
+                if (Enemy && isAttack && GameCtrl.Instance.IsPlaying)
                 {
                     transform.GetChild(0).LookAt(Enemy.transform.position);
 
@@ -233,7 +233,7 @@ public class PlantItemCtrl : MonoBehaviour
     {
         while (true)
         {
-            if (Enemy && MonoSingleton<GameCtrl>.Instance.IsPlaying)
+            if (Enemy && GameCtrl.Instance.IsPlaying)
             {
                 switch (attackType)
                 {
@@ -318,7 +318,7 @@ public class PlantItemCtrl : MonoBehaviour
         if (isOpen)
         {
             // Double fire halves the configured interval. A 1 s turret fires every 0.5 s.
-            attackInterval = Singleton<BinDataReader>.Instance.GetPlantConfigData(itemLv).AttackInterval / 2;
+            attackInterval = BinDataReader.Instance.GetPlantConfigData(itemLv).AttackInterval / 2;
             if (!DoubleFireTX)
             {
                 DoubleFireTX = PoolManager.Pools["TxPool"].Spawn("DoubleFireTX").gameObject;
@@ -330,7 +330,7 @@ public class PlantItemCtrl : MonoBehaviour
         else
         {
 
-            attackInterval = Singleton<BinDataReader>.Instance.GetPlantConfigData(itemLv).AttackInterval;
+            attackInterval = BinDataReader.Instance.GetPlantConfigData(itemLv).AttackInterval;
             if (DoubleFireTX)
                 DoubleFireTX.SetActive(false);
         }
@@ -348,14 +348,14 @@ public class PlantItemCtrl : MonoBehaviour
     {
         // Enemies 100 units or more away are never chosen.
         minDic = 100;
-        for (int i = 0; i < MonoSingleton<GameCtrl>.Instance.Enemys.Count; i++)
+        for (int i = 0; i < GameCtrl.Instance.Enemys.Count; i++)
         {
-            Dic = Vector3.Distance(MonoSingleton<GameCtrl>.Instance.Enemys[i].transform.position, transform.position);
+            Dic = Vector3.Distance(GameCtrl.Instance.Enemys[i].transform.position, transform.position);
             if (Dic < minDic)
             {
                 minDic = Dic;
-                if (MonoSingleton<GameCtrl>.Instance.Enemys[i].transform.position.z <= -10)
-                    Enemy = MonoSingleton<GameCtrl>.Instance.Enemys[i];
+                if (GameCtrl.Instance.Enemys[i].transform.position.z <= -10)
+                    Enemy = GameCtrl.Instance.Enemys[i];
             }
         }
     }

@@ -25,13 +25,13 @@ public class PlayerCtrl : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 
     private void Start()
     {
-        hbdata = Singleton<HB_DataManager>.Instance.data;
+        hbdata = HB_DataManager.Instance.data;
 
         isPressed = false;
 
-        gameData = Singleton<DataManager>.Instance.data;
+        gameData = DataManager.Instance.data;
 
-        heChengTips = MonoSingleton<GameCtrl>.Instance.heChengTips;
+        heChengTips = GameCtrl.Instance.heChengTips;
     }
 
     GameObject currentBall;
@@ -54,11 +54,11 @@ public class PlayerCtrl : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
                 {
                     // The first plant press while the guide finger is shown ends that guide step
                     // and starts enemy spawning.
-                    if (MonoSingleton<GameCtrl>.Instance.finger != null)
+                    if (GameCtrl.Instance.finger != null)
                     {
-                        PoolManager.Pools["UIPool"].Despawn(MonoSingleton<GameCtrl>.Instance.finger.transform);
-                        MonoSingleton<GameCtrl>.Instance.finger = null;
-                        MonoSingleton<GameCtrl>.Instance.LoadEnemyCreate();
+                        PoolManager.Pools["UIPool"].Despawn(GameCtrl.Instance.finger.transform);
+                        GameCtrl.Instance.finger = null;
+                        GameCtrl.Instance.LoadEnemyCreate();
 
                         UIManager.Instance.GetPanel<PanelNoviceGuide>().HideSecondStep();
                     }
@@ -126,7 +126,7 @@ public class PlayerCtrl : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
             for (int i = 0; i < gameData.packList.Count; i++)
             {
                 if (i != currentBall.GetComponent<PlantItemCtrl>().packIndex && currentBall.GetComponent<PlantItemCtrl>().itemLv == gameData.packList[i]
-                    && MonoSingleton<GameCtrl>.Instance.Packs.GetChild(i).GetChild(0).GetComponent<Collider>().enabled == true)
+                    && GameCtrl.Instance.Packs.GetChild(i).GetChild(0).GetComponent<Collider>().enabled == true)
                 {
                     if (currentBall.GetComponent<PlantItemCtrl>().itemLv < 50)
                     {
@@ -165,12 +165,12 @@ public class PlayerCtrl : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
                 float dis = 1000;
                 int index = -1;
 
-                for (int i = 0; i < MonoSingleton<GameCtrl>.Instance.Packs.childCount; i++)
+                for (int i = 0; i < GameCtrl.Instance.Packs.childCount; i++)
                 {
-                    if (Vector3.Distance(currentBall.transform.position, MonoSingleton<GameCtrl>.Instance.Packs.GetChild(i).position) < dis)
+                    if (Vector3.Distance(currentBall.transform.position, GameCtrl.Instance.Packs.GetChild(i).position) < dis)
                     {
                         index = i;
-                        dis = Vector3.Distance(currentBall.transform.position, MonoSingleton<GameCtrl>.Instance.Packs.GetChild(i).position);
+                        dis = Vector3.Distance(currentBall.transform.position, GameCtrl.Instance.Packs.GetChild(i).position);
                     }
                 }
 
@@ -178,7 +178,7 @@ public class PlayerCtrl : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 
                 // isSell is set elsewhere while the pointer is over the sell area; level 51 is not
                 // sold but snapped back and opened as an envelope.
-                if (MonoSingleton<GameCtrl>.Instance.isSell)
+                if (GameCtrl.Instance.isSell)
                 {
                     if (itemCtrl.itemLv == 51)
                     {
@@ -195,7 +195,7 @@ public class PlayerCtrl : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 
                         // isSell is cleared only on the sell branch; the level 51 branch leaves it
                         // set.
-                        MonoSingleton<GameCtrl>.Instance.isSell = false;
+                        GameCtrl.Instance.isSell = false;
                     }
                 }
                 else
@@ -207,9 +207,9 @@ public class PlayerCtrl : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
                         {
                             // A merge needs the same level, an enabled collider on the target's
                             // item and a level below 50; otherwise the plant returns home.
-                            if (MonoSingleton<GameCtrl>.Instance.Packs.GetChild(index).GetChild(0).GetComponent<Collider>().enabled == true && itemCtrl.itemLv < 50)
+                            if (GameCtrl.Instance.Packs.GetChild(index).GetChild(0).GetComponent<Collider>().enabled == true && itemCtrl.itemLv < 50)
                             {
-                                MonoSingleton<GameCtrl>.Instance.RongHe(itemCtrl.itemLv, itemCtrl.packIndex, index);
+                                GameCtrl.Instance.RongHe(itemCtrl.itemLv, itemCtrl.packIndex, index);
                             }
                             else
                             {
@@ -224,7 +224,7 @@ public class PlayerCtrl : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
                         }
                         else if (gameData.packList[index] == 0)
                         {
-                            currentBall.transform.SetParent(MonoSingleton<GameCtrl>.Instance.Packs.GetChild(index));
+                            currentBall.transform.SetParent(GameCtrl.Instance.Packs.GetChild(index));
                             currentBall.transform.localPosition = Vector3.zero;
 
                             // The old slot's value is written before itemCtrl.packIndex changes,
@@ -236,17 +236,17 @@ public class PlayerCtrl : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 
                             itemCtrl.StartAttack();
                         }
-                        else if (MonoSingleton<GameCtrl>.Instance.Packs.GetChild(index).GetChild(0).GetComponent<Collider>().enabled == true)
+                        else if (GameCtrl.Instance.Packs.GetChild(index).GetChild(0).GetComponent<Collider>().enabled == true)
                         {
-                            GameObject obj = MonoSingleton<GameCtrl>.Instance.Packs.GetChild(index).GetChild(0).gameObject;
+                            GameObject obj = GameCtrl.Instance.Packs.GetChild(index).GetChild(0).gameObject;
 
                             // The target item is moved out first so each slot ends up with exactly
                             // one child at GetChild(0).
-                            obj.transform.SetParent(MonoSingleton<GameCtrl>.Instance.Packs.GetChild(itemCtrl.packIndex));
+                            obj.transform.SetParent(GameCtrl.Instance.Packs.GetChild(itemCtrl.packIndex));
                             obj.transform.localPosition = Vector3.zero;
                             obj.GetComponent<PlantItemCtrl>().packIndex = itemCtrl.packIndex;
 
-                            currentBall.transform.SetParent(MonoSingleton<GameCtrl>.Instance.Packs.GetChild(index));
+                            currentBall.transform.SetParent(GameCtrl.Instance.Packs.GetChild(index));
                             currentBall.transform.localPosition = Vector3.zero;
 
                             gameData.packList[itemCtrl.packIndex] = gameData.packList[index];
@@ -280,7 +280,7 @@ public class PlayerCtrl : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
                 }
 
                 // Saves after every release, whatever branch was taken.
-                Singleton<DataManager>.Instance.SaveByJson();
+                DataManager.Instance.SaveByJson();
 
                 // isDrag is cleared before currentBall is dropped, because it is reached through
                 // currentBall.
@@ -302,10 +302,10 @@ public class PlayerCtrl : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
             if (hbdata.openCount <= 2)
             {
                 hbdata.openCount++;
-                Singleton<HB_DataManager>.Instance.SaveByJson();
+                HB_DataManager.Instance.SaveByJson();
 
                 UIManager.Instance.ShowPanel<PanelRedEnvelope>(panelLevel.Window);
-                UIManager.Instance.SetRedEnvelopeCur(Singleton<HB_DataManager>.Instance.GetTripleAmount(), true);
+                UIManager.Instance.SetRedEnvelopeCur(HB_DataManager.Instance.GetTripleAmount(), true);
 
                 UIManager.Instance.GetPanel<PanelRedEnvelope>().packIndex = currentBall.GetComponent<PlantItemCtrl>().packIndex;
             }
@@ -316,14 +316,14 @@ public class PlayerCtrl : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
                 if (Random.Range(1, 10) <= 3)
                 {
                     UIManager.Instance.ShowPanel<PanelRedEnvelope>(panelLevel.Window);
-                    UIManager.Instance.SetRedEnvelopeCur(Singleton<HB_DataManager>.Instance.GetTripleAmount(), true);
+                    UIManager.Instance.SetRedEnvelopeCur(HB_DataManager.Instance.GetTripleAmount(), true);
 
                     UIManager.Instance.GetPanel<PanelRedEnvelope>().packIndex = currentBall.GetComponent<PlantItemCtrl>().packIndex;
                 }
                 else
                 {
                     UIManager.Instance.ShowPanel<PanelRedEnvelope>(panelLevel.Window);
-                    UIManager.Instance.SetRedEnvelopeCur(Singleton<HB_DataManager>.Instance.GetRedEnvelopeAmount(), false);
+                    UIManager.Instance.SetRedEnvelopeCur(HB_DataManager.Instance.GetRedEnvelopeAmount(), false);
 
                     UIManager.Instance.GetPanel<PanelRedEnvelope>().packIndex = currentBall.GetComponent<PlantItemCtrl>().packIndex;
                 }

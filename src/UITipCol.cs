@@ -32,6 +32,6 @@ public class UITipCol : MonoBehaviour
     {
         // index must be a valid position in tipList; TxtInfo must run after OnEnable has cached
         // txt.
-        txt.text = Singleton<Const>.Instance.tipList[index];
+        txt.text = Const.Instance.tipList[index];
     }
 }

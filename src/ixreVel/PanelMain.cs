@@ -59,12 +59,12 @@ namespace ixreVel
         {
             if (isEnter)
             {
-                MonoSingleton<GameCtrl>.Instance.isSell = true;
+                GameCtrl.Instance.isSell = true;
                 SellImg.transform.localScale = Vector3.one * 1.2f;
             }
             else
             {
-                MonoSingleton<GameCtrl>.Instance.isSell = false;
+                GameCtrl.Instance.isSell = false;
                 SellImg.transform.localScale = Vector3.one;
             }
         }
@@ -123,7 +123,7 @@ namespace ixreVel
             }
             if (index1 >= 0 && hbCount < 1)
             {
-                MonoSingleton<GameCtrl>.Instance.GetPlant(51, index1);
+                GameCtrl.Instance.GetPlant(51, index1);
             }
             // Reschedules itself every 30 seconds whether or not a drop happened; nothing shown
             // cancels this loop.
@@ -144,11 +144,11 @@ namespace ixreVel
             ToolsManager.Instance.PlayAudio(0, false);
             // The boss is loaded only while the game is playing; otherwise the click plays the
             // sound and the boss button stays as it was.
-            if (MonoSingleton<GameCtrl>.Instance.IsPlaying)
+            if (GameCtrl.Instance.IsPlaying)
             {
                 imgBossQuan.SetActive(false);
                 BossBtn.interactable = false;
-                MonoSingleton<GameCtrl>.Instance.LoadBossBtn();
+                GameCtrl.Instance.LoadBossBtn();
             }
 
         }
@@ -178,9 +178,9 @@ namespace ixreVel
         {
             // Counts the reward-envelope click toward daily task 5 before the reward panel opens
             // and the amount is credited.
-            Singleton<HB_DataManager>.Instance.UpdateDailyTaskData(5);
+            HB_DataManager.Instance.UpdateDailyTaskData(5);
             UIManager.Instance.ShowPanel<PanelRedEnvelope>(panelLevel.Window);
-            float amount = Singleton<HB_DataManager>.Instance.GetTripleAmount();
+            float amount = HB_DataManager.Instance.GetTripleAmount();
             UIManager.Instance.GetMoney(amount, true);
             // Restarts the 30-second cooldown, so the button stays disabled until JiShi counts
             // back to zero.
@@ -211,7 +211,7 @@ namespace ixreVel
             hongBaoMask.fillAmount = jiShiTime / 30f;
             if (jiShiTime > 0)
             {
-                txtHBTime.text = Singleton<NumberCol>.Instance.FenMiao(jiShiTime);
+                txtHBTime.text = NumberCol.Instance.FenMiao(jiShiTime);
                 jiShiTime--;
                 HBBtn.interactable = false;
                 // One tick per second until jiShiTime reaches 0, then the button becomes claimable
@@ -239,18 +239,18 @@ namespace ixreVel
         {
             // Runs every frame through RegisterUpdate, so everything here must stay cheap; a timer
             // at 0 or below shows as an empty label.
-            if (MonoSingleton<GameCtrl>.Instance.DoubleTime > 0)
+            if (GameCtrl.Instance.DoubleTime > 0)
             {
-                doubleTimeTxt.text = Singleton<NumberCol>.Instance.FenMiao(MonoSingleton<GameCtrl>.Instance.DoubleTime);
+                doubleTimeTxt.text = NumberCol.Instance.FenMiao(GameCtrl.Instance.DoubleTime);
             }
             else
             {
                 doubleTimeTxt.text = "";
             }
 
-            if (MonoSingleton<GameCtrl>.Instance.AIHeChengTime > 0)
+            if (GameCtrl.Instance.AIHeChengTime > 0)
             {
-                aiTimeTxt.text = Singleton<NumberCol>.Instance.FenMiao(MonoSingleton<GameCtrl>.Instance.AIHeChengTime);
+                aiTimeTxt.text = NumberCol.Instance.FenMiao(GameCtrl.Instance.AIHeChengTime);
             }
             else
             {
@@ -261,22 +261,22 @@ namespace ixreVel
             lvTxt.text = gameData.currentPlayerLV + "";
             moneyTxt.text = data.TotleRedMoney.ToString("f2")+"%";
             //可购买最高等级植物价格刷新
-            coinTxt.text = Singleton<NumberCol>.Instance.NumberFormat(Convert.ToUInt64(gameData.coinsCount));
+            coinTxt.text = NumberCol.Instance.NumberFormat(Convert.ToUInt64(gameData.coinsCount));
             // Stored prices are numeric strings; a stored 0 means the level has not been bought
             // yet, so the configured base price is shown.
             if (Convert.ToUInt64(gameData.currentPriceList[gameData.currentCanBuyCarLv - 1]) == 0)
             {
-                buyPriceTxt.text = Singleton<BinDataReader>.Instance.GetPlantConfigData(gameData.currentCanBuyCarLv).BasicCoins.ToString();
+                buyPriceTxt.text = BinDataReader.Instance.GetPlantConfigData(gameData.currentCanBuyCarLv).BasicCoins.ToString();
             }
             else
             {
-                buyPriceTxt.text = Singleton<NumberCol>.Instance.NumberFormat(Convert.ToUInt64(gameData.currentPriceList[gameData.currentCanBuyCarLv - 1]));
+                buyPriceTxt.text = NumberCol.Instance.NumberFormat(Convert.ToUInt64(gameData.currentPriceList[gameData.currentCanBuyCarLv - 1]));
             }
 
             buyLvTxt.text = gameData.currentCanBuyCarLv + "";
 
             // Sprite indices are zero-based while plant levels start at 1, hence the -1.
-            buyPlantImg.overrideSprite = Singleton<ResManager>.Instance.LoadPlantSprits(gameData.currentCanBuyCarLv - 1);
+            buyPlantImg.overrideSprite = ResManager.Instance.LoadPlantSprits(gameData.currentCanBuyCarLv - 1);
 
             //刷新樱桃进度条
             if (gameData.cherryCount >= 3)
@@ -285,7 +285,7 @@ namespace ixreVel
             }
             else
             {
-                imgSld.fillAmount = MonoSingleton<GameCtrl>.Instance.CherrySld / 100f;
+                imgSld.fillAmount = GameCtrl.Instance.CherrySld / 100f;
             }
             txtSld.text = gameData.cherryCount + "/3";
         }
@@ -326,7 +326,7 @@ namespace ixreVel
 
                 // Coins and prices are kept as decimal strings and converted to ulong for every
                 // comparison and subtraction. A stored 0 charges the base config price, as shown.
-                ulong price = Convert.ToUInt64(gameData.currentPriceList[lv - 1]) == 0 ? Singleton<BinDataReader>.Instance.GetPlantConfigData(lv).BasicCoins : Convert.ToUInt64(gameData.currentPriceList[lv - 1]);
+                ulong price = Convert.ToUInt64(gameData.currentPriceList[lv - 1]) == 0 ? BinDataReader.Instance.GetPlantConfigData(lv).BasicCoins : Convert.ToUInt64(gameData.currentPriceList[lv - 1]);
                 if (Convert.ToUInt64(gameData.coinsCount) >= price)
                 {
                     gameData.coinsCount = (Convert.ToUInt64(gameData.coinsCount) - price).ToString();
@@ -336,7 +336,7 @@ namespace ixreVel
                     // is built from BasicCoins; the float product is truncated to a whole number.
                     if (Convert.ToUInt64(gameData.currentPriceList[lv - 1]) == 0)
                     {
-                        gameData.currentPriceList[lv - 1] = ((ulong)((float)Singleton<BinDataReader>.Instance.GetPlantConfigData(lv).BasicCoins * xishu)) + "";
+                        gameData.currentPriceList[lv - 1] = ((ulong)((float)BinDataReader.Instance.GetPlantConfigData(lv).BasicCoins * xishu)) + "";
                     }
                     else
                     {
@@ -344,7 +344,7 @@ namespace ixreVel
                     }
                     // Coins and the new price are saved before the plant is given, so a later
                     // failure cannot refund the purchase.
-                    Singleton<DataManager>.Instance.SaveByJson();
+                    DataManager.Instance.SaveByJson();
 
                     // From player level 6, with a buyable level of 47 or lower, each sixth
                     // purchase opens the upgrade prompt instead of spawning directly; the prompt
@@ -359,7 +359,7 @@ namespace ixreVel
                     else
                     {
                         butIndex += 1;
-                        MonoSingleton<GameCtrl>.Instance.GetPlant(lv, index);
+                        GameCtrl.Instance.GetPlant(lv, index);
                     }
                 }
                 else
@@ -387,7 +387,7 @@ namespace ixreVel
             {
                 // The free spawn is five levels below the player and never below 1, for example
                 // player level 3 gives level 1.
-                MonoSingleton<GameCtrl>.Instance.GetPlant(Mathf.Max(gameData.currentPlayerLV - 5, 1), index);
+                GameCtrl.Instance.GetPlant(Mathf.Max(gameData.currentPlayerLV - 5, 1), index);
             }
             // Repeats every 15 seconds even when the pack is full; nothing shown stops it.
             ToolsManager.Instance.DelayCall(15, __MianFeiBtnBuy);
@@ -399,8 +399,8 @@ namespace ixreVel
             if (index >= 0)
             {
                 // Saves before the plant is added, so the save does not include the new plant.
-                Singleton<DataManager>.Instance.SaveByJson();
-                MonoSingleton<GameCtrl>.Instance.GetPlant(lv, index);
+                DataManager.Instance.SaveByJson();
+                GameCtrl.Instance.GetPlant(lv, index);
             }
             else
             {
@@ -425,18 +425,18 @@ namespace ixreVel
         {
             // index counts elapsed seconds of a 180-second run; it is never reset here, so a
             // second run continues from where the first stopped.
-            aiTimeTxt.text = Singleton<NumberCol>.Instance.FenMiao(180 - index);
+            aiTimeTxt.text = NumberCol.Instance.FenMiao(180 - index);
             for (int i = 0; i < gameData.packList.Count; i++)
             {
                 // Only non-empty slots that are not being dragged are paired, so a merge never
                 // takes an item out of the player's hand.
-                if (gameData.packList[i] > 0 && !MonoSingleton<GameCtrl>.Instance.Packs.GetChild(i).GetChild(0).GetComponent<PlantItemCtrl>().isDrag)
+                if (gameData.packList[i] > 0 && !GameCtrl.Instance.Packs.GetChild(i).GetChild(0).GetComponent<PlantItemCtrl>().isDrag)
                 {
                     for (int j = i + 1; j < gameData.packList.Count; j++)
                     {
-                        if (gameData.packList[j] == gameData.packList[i] && !MonoSingleton<GameCtrl>.Instance.Packs.GetChild(j).GetChild(0).GetComponent<PlantItemCtrl>().isDrag)
+                        if (gameData.packList[j] == gameData.packList[i] && !GameCtrl.Instance.Packs.GetChild(j).GetChild(0).GetComponent<PlantItemCtrl>().isDrag)
                         {
-                            MonoSingleton<GameCtrl>.Instance.RongHe(gameData.packList[i], j, i);
+                            GameCtrl.Instance.RongHe(gameData.packList[i], j, i);
 
                             // Setting i to 20 ends the outer loop after one merge, limiting each
                             // tick to one merge only while the pack holds 20 slots or fewer.
@@ -566,8 +566,8 @@ namespace ixreVel
         }
         protected override void _OnInit()
         {
-            gameData = Singleton<DataManager>.Instance.data;
-            data = Singleton<HB_DataManager>.Instance.data;
+            gameData = DataManager.Instance.data;
+            data = HB_DataManager.Instance.data;
             btnWithdraw = m_myGo.transform.Find("Panel/Withdraw/btnWithdraw").GetComponent<Button>();
             moneyTxt = m_myGo.transform.Find("Panel/Withdraw/moneyTxt").GetComponent<Text>();
             coinTxt = m_myGo.transform.Find("Panel/Coin/coinTxt").GetComponent<Text>();
@@ -648,8 +648,8 @@ namespace ixreVel
         private void _UpdateRedDotTip()
         {
             // Sign badge and animation are on while JudgeTime rejects the stored sign date.
-            SignBtn.gameObject.GetComponent<Animator>().enabled = !Singleton<HB_DataManager>.Instance.JudgeTime(data.signDate);
-            SignBtn.transform.GetChild(1).gameObject.SetActive(!Singleton<HB_DataManager>.Instance.JudgeTime(data.signDate));
+            SignBtn.gameObject.GetComponent<Animator>().enabled = !HB_DataManager.Instance.JudgeTime(data.signDate);
+            SignBtn.transform.GetChild(1).gameObject.SetActive(!HB_DataManager.Instance.JudgeTime(data.signDate));
 
             if (data.freeCountByBox > 0 || data.dayBoxCount > 0)
             {
@@ -667,13 +667,13 @@ namespace ixreVel
             {
                 // Task states: 0 means in progress and 1 means done but unclaimed; any task that
                 // has reached its target is moved to 1 and saved.
-                if (data.tasks[i] == 0 && data.taskSld[i] >= Singleton<HB_DataManager>.Instance.taskTargets[i])
+                if (data.tasks[i] == 0 && data.taskSld[i] >= HB_DataManager.Instance.taskTargets[i])
                 {
                     data.tasks[i] = 1;
                 }
             }
             // Saves every two seconds even when nothing changed.
-            Singleton<HB_DataManager>.Instance.SaveByJson();
+            HB_DataManager.Instance.SaveByJson();
             for (int i = 0; i < data.tasks.Length; i++)
             {
                 if (data.tasks[i] == 1)
@@ -715,7 +715,7 @@ namespace ixreVel
             imgBossQuan.SetActive(false);
             BossBtn.interactable = false;
             bossTime = 60;
-            txtBossTime.text = Singleton<NumberCol>.Instance.FenMiao(bossTime);
+            txtBossTime.text = NumberCol.Instance.FenMiao(bossTime);
             __bossJiShi();
         }
 
@@ -724,7 +724,7 @@ namespace ixreVel
             // Decrements before display, so the first text shown after 60 is 59 and the button
             // unlocks after about 59 seconds.
             bossTime--;
-            txtBossTime.text = Singleton<NumberCol>.Instance.FenMiao(bossTime);
+            txtBossTime.text = NumberCol.Instance.FenMiao(bossTime);
             if (bossTime <= 0)
             {
                 imgBossQuan.SetActive(true);

@@ -18,7 +18,7 @@ namespace ixreVel
         }
         protected override void _OnInit()
         {
-            data = Singleton<HB_DataManager>.Instance.data;
+            data = HB_DataManager.Instance.data;
             m_panelBefore = m_myTran.Find("obtainUI").gameObject;
             m_panelAfter = m_myTran.Find("Show").gameObject;
 
@@ -29,7 +29,7 @@ namespace ixreVel
 
             // Shows ad slot 0 when the popup opens; the game is paused until _OnDestroy restores
             // timeScale to 1.
-            lygame.LyAds.openAd(Singleton<Const>.Instance.AdList[0]);
+            lygame.LyAds.openAd(Const.Instance.AdList[0]);
 
             Time.timeScale = 0;
         }
@@ -46,7 +46,7 @@ namespace ixreVel
             ToolsManager.Instance.PlayAudio(0, false);
             // Closing without watching only counts the dismissal; no bonus is granted.
             data.closePageCount++;
-            Singleton<HB_DataManager>.Instance.SaveByJson();
+            HB_DataManager.Instance.SaveByJson();
             UIManager.Instance.HidePanel<PanelNewUser>();
             UIManager.Instance.ShowPanel<PanelMain>(panelLevel.Normal);
         }
@@ -71,11 +71,11 @@ namespace ixreVel
                     // Adds the fixed bonus of 20 (shown as +20.00%) to the progress total and
                     // clears the new-user flag in the same save.
                     data.TotleRedMoney += m_money;
-                    Singleton<HB_DataManager>.Instance.SaveByJson();
-                    Singleton<HB_DataManager>.Instance.UpdateVedioData();
+                    HB_DataManager.Instance.SaveByJson();
+                    HB_DataManager.Instance.UpdateVedioData();
                 }
             };
-            LyAds.openAd(Singleton<Const>.Instance.AdList[3], loadCallback, callBack);
+            LyAds.openAd(Const.Instance.AdList[3], loadCallback, callBack);
         }
         private void __Close()
         {

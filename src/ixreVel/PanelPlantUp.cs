@@ -109,7 +109,7 @@ namespace ixreVel
                          // e.g. best 4 gives 1, best 9 gives 4.
                          gameData.currentCanBuyCarLv = Mathf.Max(gameData.currentPlayerLV - 5, 1);
 
-                         Singleton<DataManager>.Instance.SaveByJson();
+                         DataManager.Instance.SaveByJson();
 
                          // The new-plant panel is shown only when the upgrade exceeds the stored
                          // best level; equal or lower upgrades are placed silently.

@@ -54,8 +54,8 @@ namespace ixreVel
 
         protected override void _OnInit()
         {
-            data = Singleton<HB_DataManager>.Instance.data;
-            gameData = Singleton<DataManager>.Instance.data;
+            data = HB_DataManager.Instance.data;
+            gameData = DataManager.Instance.data;
             packIndex = -1;
 
             m_ObjBefore = m_myTran.Find("obtainUI").gameObject;
@@ -80,7 +80,7 @@ namespace ixreVel
                 MainManager.Instance.State = GameState.Stop;
             }
 
-            lygame.LyAds.openAd(Singleton<Const>.Instance.AdList[0]);
+            lygame.LyAds.openAd(Const.Instance.AdList[0]);
             // Freezes scaled time until _OnDestroy sets it back to 1.
             Time.timeScale = 0;
         }
@@ -114,11 +114,11 @@ namespace ixreVel
             if (packIndex >= 0)
             {
                 gameData.packList[packIndex] = 0;
-                if (MonoSingleton<GameCtrl>.Instance.Packs.GetChild(packIndex).GetChild(0).gameObject)
+                if (GameCtrl.Instance.Packs.GetChild(packIndex).GetChild(0).gameObject)
                 {
-                    MonoSingleton<GameCtrl>.Instance.Packs.GetChild(packIndex).GetChild(0).GetComponent<PlantItemCtrl>().Recycle();
+                    GameCtrl.Instance.Packs.GetChild(packIndex).GetChild(0).GetComponent<PlantItemCtrl>().Recycle();
                 }
-                Singleton<DataManager>.Instance.SaveByJson();
+                DataManager.Instance.SaveByJson();
             }
         }
 
@@ -130,7 +130,7 @@ namespace ixreVel
             // payout.
             if (m_isTriple)
             {
-                Singleton<HB_DataManager>.Instance.UpdateVedioData();
+                HB_DataManager.Instance.UpdateVedioData();
                 m_txtCur.text = "+" + m_flCur.ToString("0.00") + "%";
                 m_ObjBefore.SetActive(false);
                 m_objAfter.SetActive(true);
@@ -144,7 +144,7 @@ namespace ixreVel
                     data.closePageCount = 0;
                 }
 
-                Singleton<HB_DataManager>.Instance.UpdateDailyTaskData(1);
+                HB_DataManager.Instance.UpdateDailyTaskData(1);
 
                 UpdataPack();
             }
@@ -164,7 +164,7 @@ namespace ixreVel
                 {
                     if (isReward)
                     {
-                        Singleton<HB_DataManager>.Instance.UpdateVedioData();
+                        HB_DataManager.Instance.UpdateVedioData();
                         m_txtCur.text = "+" + m_flCur.ToString("0.00") + "%";
                         m_ObjBefore.SetActive(false);
                         m_objAfter.SetActive(true);
@@ -175,13 +175,13 @@ namespace ixreVel
                         {
                             data.closePageCount = 0;
                         }
-                        Singleton<HB_DataManager>.Instance.UpdateDailyTaskData(1);
+                        HB_DataManager.Instance.UpdateDailyTaskData(1);
                         UpdataPack();
                     }
                 };
                 // Non-triple mode pays only after a rewarded video is watched to the end. A failed
                 // load only shows a toast.
-                lygame.LyAds.openAd(Singleton<Const>.Instance.AdList[3], resultFunc, rewaredFuc);
+                lygame.LyAds.openAd(Const.Instance.AdList[3], resultFunc, rewaredFuc);
             }
         }
 
@@ -202,7 +202,7 @@ namespace ixreVel
             {
                 if (isReward)
                 {
-                    Singleton<HB_DataManager>.Instance.UpdateVedioData();
+                    HB_DataManager.Instance.UpdateVedioData();
                     // Shows three times the base amount, but only two more times is added below,
                     // because the first third was already saved on open. Example: base 1.50 shows
                     // +4.50 and adds 3.00 here.
@@ -220,10 +220,10 @@ namespace ixreVel
 
                     __SaveTotleMoney();
 
-                    Singleton<HB_DataManager>.Instance.UpdateDailyTaskData(12);
+                    HB_DataManager.Instance.UpdateDailyTaskData(12);
                 }
             };
-            lygame.LyAds.openAd(Singleton<Const>.Instance.AdList[3], resultFunc, rewaredFuc);
+            lygame.LyAds.openAd(Const.Instance.AdList[3], resultFunc, rewaredFuc);
         }
 
         /// <summary>
@@ -247,7 +247,7 @@ namespace ixreVel
             {
                 data.closePageCount = 0;
             }
-            Singleton<HB_DataManager>.Instance.UpdateDailyTaskData(1);
+            HB_DataManager.Instance.UpdateDailyTaskData(1);
         }
 
         /// <summary>
@@ -265,7 +265,7 @@ namespace ixreVel
             // show an ad, while 1, 3 and 5 do not.
             if (data.closePageCount % 2 == 0)
             {
-                lygame.LyAds.openAd(Singleton<Const>.Instance.AdList[1]);
+                lygame.LyAds.openAd(Const.Instance.AdList[1]);
             }
 
             UIManager.Instance.HidePanel<PanelRedEnvelope>();
@@ -287,7 +287,7 @@ namespace ixreVel
         private void __SaveTotleMoney()
         {
             data.TotleRedMoney += m_flCur;
-            Singleton<HB_DataManager>.Instance.SaveByJson();
+            HB_DataManager.Instance.SaveByJson();
         }
 
         /// <summary>

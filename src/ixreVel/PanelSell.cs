@@ -27,7 +27,7 @@ namespace ixreVel
 
         protected override void _OnInit()
         {
-            gameData = Singleton<DataManager>.Instance.data;
+            gameData = DataManager.Instance.data;
             m_btnSure = m_myTran.Find("bg/btnSure").GetComponent<Button>();
             m_btnClose = m_myTran.Find("bg/btnClose").GetComponent<Button>();
             txtCoin = m_myTran.Find("bg/bg2/txtCoin").GetComponent<Text>();
@@ -44,8 +44,8 @@ namespace ixreVel
             Index = index;
             ItemLv = lv;
 
-            txtCoin.text = Singleton<NumberCol>.Instance.NumberFormat(Singleton<BinDataReader>.Instance.GetPlantConfigData(ItemLv).BasicCoins);
-            imgPlant.overrideSprite = Singleton<ResManager>.Instance.LoadPlantSprits(ItemLv - 1);
+            txtCoin.text = NumberCol.Instance.NumberFormat(BinDataReader.Instance.GetPlantConfigData(ItemLv).BasicCoins);
+            imgPlant.overrideSprite = ResManager.Instance.LoadPlantSprits(ItemLv - 1);
         }
 
         protected override void _AddEvent()
@@ -61,12 +61,12 @@ namespace ixreVel
             UIManager.Instance.HidePanel<PanelSell>();
             // The item is recycled before the slot is cleared, because the slot's child transform
             // is needed to find it.
-            MonoSingleton<GameCtrl>.Instance.Packs.GetChild(Index).GetChild(0).GetComponent<PlantItemCtrl>().Recycle();
+            GameCtrl.Instance.Packs.GetChild(Index).GetChild(0).GetComponent<PlantItemCtrl>().Recycle();
             gameData.packList[Index] = 0;
             // coinsCount is kept as a decimal string. It is parsed as UInt64, the price is added,
             // and the result is written back as a string.
-            gameData.coinsCount = (Convert.ToUInt64(gameData.coinsCount) + Singleton<BinDataReader>.Instance.GetPlantConfigData(ItemLv).BasicCoins).ToString();
-            Singleton<DataManager>.Instance.SaveByJson();
+            gameData.coinsCount = (Convert.ToUInt64(gameData.coinsCount) + BinDataReader.Instance.GetPlantConfigData(ItemLv).BasicCoins).ToString();
+            DataManager.Instance.SaveByJson();
 
             UIManager.Instance.GetPanel<PanelMain>().__CoinTxtShake();
         }

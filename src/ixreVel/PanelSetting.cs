@@ -48,7 +48,7 @@ namespace ixreVel
                 btnYinXiaoBg.GetChild(1).gameObject.SetActive(true);
             }
             //加载广告
-            lygame.LyAds.openAd(Singleton<Const>.Instance.AdList[0]);
+            lygame.LyAds.openAd(Const.Instance.AdList[0]);
             //暂停游戏
             Time.timeScale = 0;
         }

@@ -25,9 +25,9 @@ namespace ixreVel
 
         protected override void _OnInit()
         {
-            lygame.LyAds.openAd(Singleton<Const>.Instance.AdList[0]);
+            lygame.LyAds.openAd(Const.Instance.AdList[0]);
             m_listCurrentChoose = new List<GameObject>();
-            data = Singleton<HB_DataManager>.Instance.data;
+            data = HB_DataManager.Instance.data;
             m_listObj = new List<GameObject>();
             if (__CanSign() == true)
             {
@@ -36,7 +36,7 @@ namespace ixreVel
                 if (data.NeedSignIndex >= 8)
                 {
                     data.NeedSignIndex = 1;
-                    Singleton<HB_DataManager>.Instance.SaveByJson();
+                    HB_DataManager.Instance.SaveByJson();
                 }
             }
 
@@ -98,18 +98,18 @@ namespace ixreVel
                             // __CanSign returns false until JudgeTime allows the next claim.
                             m_intNeedSign++;
                             data.NeedSignIndex = m_intNeedSign;
-                            Singleton<HB_DataManager>.Instance.SaveByJson();
+                            HB_DataManager.Instance.SaveByJson();
                             __SaveSignTime();
                             UIManager.Instance.HidePanel<PanelSign>();
 
-                            Singleton<HB_DataManager>.Instance.GetRedEnvelopeSchedule(2);
+                            HB_DataManager.Instance.GetRedEnvelopeSchedule(2);
                             signBtn.interactable = false;
 
-                            Singleton<HB_DataManager>.Instance.UpdateVedioData();
-                            Singleton<HB_DataManager>.Instance.UpdateDailyTaskData(6);
+                            HB_DataManager.Instance.UpdateVedioData();
+                            HB_DataManager.Instance.UpdateDailyTaskData(6);
                         }
                     };
-                    lygame.LyAds.openAd(Singleton<Const>.Instance.AdList[3], resultFunc, rewaredFuc);
+                    lygame.LyAds.openAd(Const.Instance.AdList[3], resultFunc, rewaredFuc);
                 }
             }
         }
@@ -125,7 +125,7 @@ namespace ixreVel
         /// </summary>
         private bool __CanSign()
         {
-            if (Singleton<HB_DataManager>.Instance.JudgeTime(data.signDate) == true)
+            if (HB_DataManager.Instance.JudgeTime(data.signDate) == true)
             {
                 return false;
             }
@@ -134,8 +134,8 @@ namespace ixreVel
 
         private void __SaveSignTime()
         {
-            Singleton<HB_DataManager>.Instance.UpdateTime(2);
-            Singleton<HB_DataManager>.Instance.SaveByJson();
+            HB_DataManager.Instance.UpdateTime(2);
+            HB_DataManager.Instance.SaveByJson();
         }
 
         protected override void _RemoveAtAll()

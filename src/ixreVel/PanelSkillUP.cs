@@ -34,8 +34,8 @@ namespace ixreVel
 
         protected override void _OnInit()
         {
-            lygame.LyAds.openAd(Singleton<Const>.Instance.AdList[0]);
-            gameData = Singleton<DataManager>.Instance.data;
+            lygame.LyAds.openAd(Const.Instance.AdList[0]);
+            gameData = DataManager.Instance.data;
 
             btnAd = m_myTran.Find("bg/btnAd").GetComponent<Button>();
             btnCoin = m_myTran.Find("bg/btnCoin").GetComponent<Button>();
@@ -82,7 +82,7 @@ namespace ixreVel
                 btnAd.gameObject.SetActive(true);
                 btnCoin.gameObject.SetActive(true);
                 // Shows the price of the current level's entry, the one the coin button charges.
-                txtCoin.text = Singleton<NumberCol>.Instance.NumberFormat(Singleton<BinDataReader>.Instance.GetPlantConfigData(gameData.cherryLv).BasicCoins);
+                txtCoin.text = NumberCol.Instance.NumberFormat(BinDataReader.Instance.GetPlantConfigData(gameData.cherryLv).BasicCoins);
             }
         }
 
@@ -108,7 +108,7 @@ namespace ixreVel
                     __UpdateUI();
                 }
             };
-            lygame.LyAds.openAd(Singleton<Const>.Instance.AdList[2], resultFunc, rewaredFuc);
+            lygame.LyAds.openAd(Const.Instance.AdList[2], resultFunc, rewaredFuc);
         }
 
         private void __BtnCoin()
@@ -116,16 +116,16 @@ namespace ixreVel
             ToolsManager.Instance.PlayAudio(0);
             // coinsCount is stored as a string. It is parsed before the comparison and the
             // subtraction, and the subtraction only runs after the balance check passes.
-            if (Convert.ToUInt64(gameData.coinsCount) >= Singleton<BinDataReader>.Instance.GetPlantConfigData(gameData.cherryLv).BasicCoins)
+            if (Convert.ToUInt64(gameData.coinsCount) >= BinDataReader.Instance.GetPlantConfigData(gameData.cherryLv).BasicCoins)
             {
-                gameData.coinsCount = (Convert.ToUInt64(gameData.coinsCount) - Singleton<BinDataReader>.Instance.GetPlantConfigData(gameData.cherryLv).BasicCoins).ToString();
+                gameData.coinsCount = (Convert.ToUInt64(gameData.coinsCount) - BinDataReader.Instance.GetPlantConfigData(gameData.cherryLv).BasicCoins).ToString();
                 SkillUp();
 
                 // skillUpCount wraps to 0 after every fifth coin upgrade.
-                MonoSingleton<GameCtrl>.Instance.skillUpCount++;
-                if (MonoSingleton<GameCtrl>.Instance.skillUpCount == 5)
+                GameCtrl.Instance.skillUpCount++;
+                if (GameCtrl.Instance.skillUpCount == 5)
                 {
-                    MonoSingleton<GameCtrl>.Instance.skillUpCount = 0;
+                    GameCtrl.Instance.skillUpCount = 0;
                 }
             }
             else
@@ -144,7 +144,7 @@ namespace ixreVel
             // Raises the level and saves at once, so the ad path and the coin path both persist
             // the upgrade.
             gameData.cherryLv++;
-            Singleton<DataManager>.Instance.SaveByJson();
+            DataManager.Instance.SaveByJson();
         }
 
         private void __BackHome()

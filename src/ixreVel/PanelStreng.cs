@@ -29,7 +29,7 @@ namespace ixreVel {
         }
 
         protected override void _OnInit() {
-            gameData = Singleton<DataManager>.Instance.data;
+            gameData = DataManager.Instance.data;
             btnClose = m_myGo.transform.Find("Bg/btnClose").GetComponent<Button>();
             // These lookups rely on the prefab's child order. Grid row 0 is boost and row 1 is
             // income; child 6 of a row is its upgrade button, and child 1 of that button is the
@@ -73,7 +73,7 @@ namespace ixreVel {
                 // "0.6s".
                 Grids.GetChild(0).GetChild(2).GetComponent<Text>().text = (0.1f * gameData.ChongCiLv) + "s";
                 Grids.GetChild(0).GetChild(3).GetComponent<Text>().text = (0.1f * (gameData.ChongCiLv + 1)) + "s";
-                Grids.GetChild(0).GetChild(6).GetChild(1).GetComponent<Text>().text = Singleton<NumberCol>.Instance.NumberFormat(chongPrice);
+                Grids.GetChild(0).GetChild(6).GetChild(1).GetComponent<Text>().text = NumberCol.Instance.NumberFormat(chongPrice);
             }
 
             // Income tops out at 100 levels of 2% each, so the maximum shown is 200%.
@@ -91,7 +91,7 @@ namespace ixreVel {
                 // Current and next bonus at 2% per level. Level 7 shows "14%" and then "16%".
                 Grids.GetChild(1).GetChild(2).GetComponent<Text>().text = (2f * gameData.IncomeLv) + "%";
                 Grids.GetChild(1).GetChild(3).GetComponent<Text>().text = (2f * (gameData.IncomeLv + 1)) + "%";
-                Grids.GetChild(1).GetChild(6).GetChild(1).GetComponent<Text>().text = Singleton<NumberCol>.Instance.NumberFormat(incomePrice);
+                Grids.GetChild(1).GetChild(6).GetChild(1).GetComponent<Text>().text = NumberCol.Instance.NumberFormat(incomePrice);
             }
 
            
@@ -115,7 +115,7 @@ namespace ixreVel {
                     // recomputed for the new level.
                     gameData.coinsCount = (Convert.ToUInt64(gameData.coinsCount) - chongPrice).ToString();
                     gameData.ChongCiLv++;
-                    Singleton<DataManager>.Instance.SaveByJson();
+                    DataManager.Instance.SaveByJson();
                     __UpdateUI();
                 }
                 else {
@@ -138,7 +138,7 @@ namespace ixreVel {
                     Debug.Log("升级 收益");
                     gameData.coinsCount = (Convert.ToUInt64(gameData.coinsCount) - incomePrice).ToString();
                     gameData.IncomeLv++;
-                    Singleton<DataManager>.Instance.SaveByJson();
+                    DataManager.Instance.SaveByJson();
                     __UpdateUI();
 
                 }
