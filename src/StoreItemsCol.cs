@@ -184,7 +184,7 @@ public class StoreItemsCol : MonoBehaviour
     {
         // The first callback reports whether an ad could be opened at all. The second fires after
         // playback.
-        lygame.LyAds.openAd(global::Const.Instance.AdList[2], isSuccess =>
+        lygame.LyAds.openAd(Const.Instance.AdList[2], isSuccess =>
         {
             if (!isSuccess)
             {

@@ -23,9 +23,9 @@ public class Test : MonoBehaviour
         RaycastHit hit;
 
         // The ray stops at 100 units. DrawLine is visible only in the Scene view.
-        if (UnityEngine.Physics.Raycast(UnityEngine.Camera.main.ScreenPointToRay(pos), out hit, 100))
+        if (Physics.Raycast(Camera.main.ScreenPointToRay(pos), out hit, 100))
         {
-            UnityEngine.Debug.DrawLine(UnityEngine.Camera.main.gameObject.transform.position,hit.point);
+            Debug.DrawLine(Camera.main.transform.position,hit.point);
         }
 
         Vector2 localPos;

@@ -48,7 +48,7 @@ namespace ixreVel
             ToolsManager.Instance.PlayAudio(0);
             // This callback only handles a failure to show the ad. Granting coins happens solely
             // in the close callback.
-            lygame.OpenAdResultCallback openAdResultCallback = (bool isSucces) =>
+            OpenAdResultCallback openAdResultCallback = (bool isSucces) =>
             {
                 if (!isSucces)
                 {
@@ -57,7 +57,7 @@ namespace ixreVel
             };
             // Coins are credited only when the ad reports a reward. Closing the ad early gives
             // nothing.
-            lygame.OnAdClosedCallback onAdClosedCallback = (bool isReward) =>
+            OnAdClosedCallback onAdClosedCallback = (bool isReward) =>
             {
                 if (isReward)
                 {

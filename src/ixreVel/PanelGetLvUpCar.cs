@@ -73,7 +73,7 @@ namespace ixreVel
         {
             ToolsManager.Instance.PlayAudio(0);
             // A toast is shown only when no ad could be opened.
-            lygame.OpenAdResultCallback openAdResultCallback = (bool isSucces) =>
+            OpenAdResultCallback openAdResultCallback = (bool isSucces) =>
             {
                 if (!isSucces)
                 {
@@ -81,7 +81,7 @@ namespace ixreVel
                 }
             };
             // The reward callback is empty, so watching the ad currently grants nothing here.
-            lygame.OnAdClosedCallback onAdClosedCallback = (bool isReward) =>
+            OnAdClosedCallback onAdClosedCallback = (bool isReward) =>
             {
             };
             LyAds.openAd(Const.Instance.AdList[2], openAdResultCallback, onAdClosedCallback);

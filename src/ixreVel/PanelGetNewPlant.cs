@@ -90,7 +90,7 @@ namespace ixreVel
         {
             base._OnDestroy();
             Time.timeScale = 1;
-            lygame.LyAds.closeAllBannerAd();//关闭所有广告
+            LyAds.closeAllBannerAd();//关闭所有广告
         }
     }
    

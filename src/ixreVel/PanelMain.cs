@@ -336,11 +336,11 @@ namespace ixreVel
                     // is built from BasicCoins; the float product is truncated to a whole number.
                     if (Convert.ToUInt64(gameData.currentPriceList[lv - 1]) == 0)
                     {
-                        gameData.currentPriceList[lv - 1] = ((ulong)((float)BinDataReader.Instance.GetPlantConfigData(lv).BasicCoins * xishu)) + "";
+                        gameData.currentPriceList[lv - 1] = ((ulong)(BinDataReader.Instance.GetPlantConfigData(lv).BasicCoins * xishu)) + "";
                     }
                     else
                     {
-                        gameData.currentPriceList[lv - 1] = (ulong)((float)Convert.ToUInt64(gameData.currentPriceList[lv - 1]) * xishu) + "";
+                        gameData.currentPriceList[lv - 1] = (ulong)(Convert.ToUInt64(gameData.currentPriceList[lv - 1]) * xishu) + "";
                     }
                     // Coins and the new price are saved before the plant is given, so a later
                     // failure cannot refund the purchase.
@@ -557,7 +557,7 @@ namespace ixreVel
         private void __OpenPrivacyPolicy()
         {
             ToolsManager.Instance.PlayAudio(0, false);
-            lygame.LyGames.openPrivacyPolicy();
+            LyGames.openPrivacyPolicy();
         }
 
 

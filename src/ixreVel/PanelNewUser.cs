@@ -29,7 +29,7 @@ namespace ixreVel
 
             // Shows ad slot 0 when the popup opens; the game is paused until _OnDestroy restores
             // timeScale to 1.
-            lygame.LyAds.openAd(Const.Instance.AdList[0]);
+            LyAds.openAd(Const.Instance.AdList[0]);
 
             Time.timeScale = 0;
         }
