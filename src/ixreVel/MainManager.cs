@@ -39,7 +39,7 @@ namespace ixreVel
         /// <summary>
         /// 状态
         /// </summary>
-        public GameState ss;
+        public GameState state;
         /// <summary>
         /// 主脚本（持有所有场景游戏组件）
         /// </summary>
@@ -100,7 +100,7 @@ namespace ixreVel
         /// <summary>
         /// 游戏状态
         /// </summary>
-        public GameState State { get { return ss; } set { ss = value; } }
+        public GameState State { get { return state; } set { state = value; } }
         #endregion
 
         /// <summary>

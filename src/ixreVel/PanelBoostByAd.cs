@@ -34,14 +34,14 @@ namespace ixreVel
         void __OpenByAd()
         {
             ToolsManager.Instance.PlayAudio(0);
-            OpenAdResultCallback callback = (bool isSucces) =>
+            OpenAdResultCallback resultCallback = (bool isSucces) =>
             {
                 if (!isSucces)
                 {
                     LyGames.showToast("暂无视频广告，请稍后再试");
                 }
             };
-            OnAdClosedCallback callback1 = (bool isReward) =>
+            OnAdClosedCallback closedCallback = (bool isReward) =>
             {
                 if (isReward)
                 {
@@ -50,7 +50,7 @@ namespace ixreVel
                     __Boost();
                 }
             };
-            LyAds.openAd(Const.Instance.AdList[2], callback, callback1);
+            LyAds.openAd(Const.Instance.AdList[2], resultCallback, closedCallback);
         }
 
         void __CloseSelf()

@@ -364,16 +364,16 @@ namespace ixreVel
                 }
                 else
                 {
-                    UITipCol uITipCol = PathologicalGames.PoolManager.Pools["UIPool"].Spawn("Tip").GetComponent<UITipCol>();
+                    UITipCol tip = PathologicalGames.PoolManager.Pools["UIPool"].Spawn("Tip").GetComponent<UITipCol>();
                     // Not enough coins shows tip 0 and opens the get-coin panel; a full pack below
                     // shows tip 1.
-                    uITipCol.TxtInfo(0); UIManager.Instance.ShowPanel<PanelGetCoin>(panelLevel.Window);
+                    tip.TxtInfo(0); UIManager.Instance.ShowPanel<PanelGetCoin>(panelLevel.Window);
                 }
             }
             else
             {
-                UITipCol uITipCol = PathologicalGames.PoolManager.Pools["UIPool"].Spawn("Tip").GetComponent<UITipCol>();
-                uITipCol.TxtInfo(1);
+                UITipCol tip = PathologicalGames.PoolManager.Pools["UIPool"].Spawn("Tip").GetComponent<UITipCol>();
+                tip.TxtInfo(1);
             }
         }
 
@@ -404,8 +404,8 @@ namespace ixreVel
             }
             else
             {
-                UITipCol uITipCol = PathologicalGames.PoolManager.Pools["UIPool"].Spawn("Tip").GetComponent<UITipCol>();
-                uITipCol.TxtInfo(1);
+                UITipCol tip = PathologicalGames.PoolManager.Pools["UIPool"].Spawn("Tip").GetComponent<UITipCol>();
+                tip.TxtInfo(1);
             }
         }
 

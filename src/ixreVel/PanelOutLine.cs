@@ -100,7 +100,7 @@ namespace ixreVel
         {
             // This callback only reports that no ad could be shown; the reward is granted in the
             // close callback.
-            OpenAdResultCallback callback =
+            OpenAdResultCallback resultCallback =
                 delegate (bool isSucces) {
                     if (!isSucces)
                     {
@@ -108,7 +108,7 @@ namespace ixreVel
                         return;
                     }
                 };
-            OnAdClosedCallback callback1 =
+            OnAdClosedCallback closedCallback =
 
              delegate (bool isReward)
              {
@@ -124,7 +124,7 @@ namespace ixreVel
                      imgGold.gameObject.SetActive(true);
                  }
              };
-            LyAds.openAd(Const.Instance.AdList[2], callback, callback1);
+            LyAds.openAd(Const.Instance.AdList[2], resultCallback, closedCallback);
         }
 
         void __BackHome()

@@ -83,7 +83,7 @@ namespace ixreVel
         {
             ToolsManager.Instance.PlayAudio(0);
 
-            OpenAdResultCallback callback =
+            OpenAdResultCallback resultCallback =
                 delegate (bool isSucces) {
                     if (!isSucces)
                     {
@@ -91,7 +91,7 @@ namespace ixreVel
                         return;
                     }
                 };
-            OnAdClosedCallback callback1 =
+            OnAdClosedCallback closedCallback =
 
              delegate (bool isReward)
              {
@@ -118,7 +118,7 @@ namespace ixreVel
                     
                  }
              };
-            LyAds.openAd(Const.Instance.AdList[2], callback, callback1);
+            LyAds.openAd(Const.Instance.AdList[2], resultCallback, closedCallback);
         }
 
         /// <summary>

@@ -137,7 +137,7 @@ namespace ixreVel
         void __OpenByAd()
         {
             ToolsManager.Instance.PlayAudio(0);
-            OpenAdResultCallback callback =
+            OpenAdResultCallback resultCallback =
                  delegate (bool isSucces)
                  {
                      if (!isSucces)
@@ -152,7 +152,7 @@ namespace ixreVel
                          m_btnOpneByAd.interactable = false;
                      }
                  };
-            OnAdClosedCallback callback1 =
+            OnAdClosedCallback closedCallback =
               delegate (bool isReward)
               {
                   m_btnOpneByAd.interactable = true;
@@ -189,7 +189,7 @@ namespace ixreVel
                   }
               };
            
-            LyAds.openAd(Const.Instance.AdList[2], callback, callback1);
+            LyAds.openAd(Const.Instance.AdList[2], resultCallback, closedCallback);
         }
 
         void __OpenTipPanel()
@@ -215,7 +215,7 @@ namespace ixreVel
         void __TripleRecevie()
         {
             ToolsManager.Instance.PlayAudio(0);
-            OpenAdResultCallback callback =
+            OpenAdResultCallback resultCallback =
                 delegate (bool isSucces) {
                     if (!isSucces)
                     {
@@ -228,7 +228,7 @@ namespace ixreVel
                         m_btnTriple.interactable = false;
                     }
                 };
-            OnAdClosedCallback callback1 =
+            OnAdClosedCallback closedCallback =
               delegate (bool isReward)
               {
                   m_btnTriple.interactable = true;
@@ -251,7 +251,7 @@ namespace ixreVel
                       m_btnTriple.gameObject.SetActive(false);
                   }
               };
-            LyAds.openAd(Const.Instance.AdList[2], callback, callback1);
+            LyAds.openAd(Const.Instance.AdList[2], resultCallback, closedCallback);
         }
 
         /// <summary>

@@ -105,7 +105,7 @@ namespace ixreVel
         /// <summary>
         /// These toggle handlers are not connected to any listener in this panel.
         /// </summary>
-        private void __Tog1Change1(bool bo)
+        private void __TogYinXiaoChange(bool bo)
         {
             ToolsManager.Instance.PlayAudio(3);
             PlayerPrefs.SetString("FMouseSwitch", bo ? "true" : "false");
@@ -115,7 +115,7 @@ namespace ixreVel
             }
         }
 
-        private void __Tog1Change2(bool bo)
+        private void __TogYinYueChange(bool bo)
         {
             ToolsManager.Instance.PlayAudio(3);
             PlayerPrefs.SetString("BGSoundSwitch", bo ? "true" : "false");
