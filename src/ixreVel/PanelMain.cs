@@ -364,16 +364,14 @@ namespace ixreVel
                 }
                 else
                 {
-                    UITipCol tip = PathologicalGames.PoolManager.Pools["UIPool"].Spawn("Tip").GetComponent<UITipCol>();
                     // Not enough coins shows tip 0 and opens the get-coin panel; a full pack below
                     // shows tip 1.
-                    tip.TxtInfo(0); UIManager.Instance.ShowPanel<PanelGetCoin>(panelLevel.Window);
+                    PathologicalGames.PoolManager.Pools["UIPool"].Spawn("Tip").GetComponent<UITipCol>().TxtInfo(0); UIManager.Instance.ShowPanel<PanelGetCoin>(panelLevel.Window);
                 }
             }
             else
             {
-                UITipCol tip = PathologicalGames.PoolManager.Pools["UIPool"].Spawn("Tip").GetComponent<UITipCol>();
-                tip.TxtInfo(1);
+                PathologicalGames.PoolManager.Pools["UIPool"].Spawn("Tip").GetComponent<UITipCol>().TxtInfo(1);
             }
         }
 
@@ -404,8 +402,7 @@ namespace ixreVel
             }
             else
             {
-                UITipCol tip = PathologicalGames.PoolManager.Pools["UIPool"].Spawn("Tip").GetComponent<UITipCol>();
-                tip.TxtInfo(1);
+                PathologicalGames.PoolManager.Pools["UIPool"].Spawn("Tip").GetComponent<UITipCol>().TxtInfo(1);
             }
         }
 
