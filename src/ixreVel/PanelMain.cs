@@ -332,16 +332,9 @@ namespace ixreVel
                     gameData.coinsCount = (Convert.ToUInt64(gameData.coinsCount) - price).ToString();
 
 
-                    // A stored price of 0 means the base config price was paid, so the next price
-                    // is built from BasicCoins; the float product is truncated to a whole number.
-                    if (Convert.ToUInt64(gameData.currentPriceList[lv - 1]) == 0)
-                    {
-                        gameData.currentPriceList[lv - 1] = ((ulong)(BinDataReader.Instance.GetPlantConfigData(lv).BasicCoins * xishu)) + "";
-                    }
-                    else
-                    {
-                        gameData.currentPriceList[lv - 1] = (ulong)(Convert.ToUInt64(gameData.currentPriceList[lv - 1]) * xishu) + "";
-                    }
+                    // The next price is built from the price just paid (BasicCoins when the stored
+                    // price was 0); the float product is truncated to a whole number.
+                    gameData.currentPriceList[lv - 1] = (ulong)(price * xishu) + "";
                     // Coins and the new price are saved before the plant is given, so a later
                     // failure cannot refund the purchase.
                     DataManager.Instance.SaveByJson();
