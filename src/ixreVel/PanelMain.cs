@@ -96,6 +96,8 @@ namespace ixreVel
         private int bossTime;
         strDelay bossDelay;
         private strDelay strDe;
+        private strDelay mianFeiDelay;
+        private strDelay diaoHBDelay;
 
         public void BreakBossJiShi()
         {
@@ -125,9 +127,9 @@ namespace ixreVel
             {
                 GameCtrl.Instance.GetPlant(51, index1);
             }
-            // Reschedules itself every 30 seconds whether or not a drop happened; nothing shown
+            // Reschedules itself every 30 seconds whether or not a drop happened; _RemoveAtAll
             // cancels this loop.
-            ToolsManager.Instance.DelayCall(30, DiaoHB);
+            diaoHBDelay = ToolsManager.Instance.DelayCall(30, DiaoHB);
         }
 
         //调起离线页面
@@ -380,8 +382,8 @@ namespace ixreVel
                 // player level 3 gives level 1.
                 GameCtrl.Instance.GetPlant(Mathf.Max(gameData.currentPlayerLV - 5, 1), index);
             }
-            // Repeats every 15 seconds even when the pack is full; nothing shown stops it.
-            ToolsManager.Instance.DelayCall(15, __MianFeiBtnBuy);
+            // Repeats every 15 seconds even when the pack is full; _RemoveAtAll stops it.
+            mianFeiDelay = ToolsManager.Instance.DelayCall(15, __MianFeiBtnBuy);
         }
 
         public void __AdGetItem(int lv)
@@ -608,10 +610,10 @@ namespace ixreVel
 
                 UIManager.Instance.ShowPanel<PanelNoviceGuide>(panelLevel.Normal);
             }
-            // The free-spawn and item-51 loops start only here; running init twice would start a
-            // second copy of each.
-            ToolsManager.Instance.DelayCall(15, __MianFeiBtnBuy);
-            ToolsManager.Instance.DelayCall(30, DiaoHB);
+            // The free-spawn and item-51 loops start only here; _RemoveAtAll cancels them, so a
+            // panel shown again runs one copy of each.
+            mianFeiDelay = ToolsManager.Instance.DelayCall(15, __MianFeiBtnBuy);
+            diaoHBDelay = ToolsManager.Instance.DelayCall(30, DiaoHB);
         }
 
         protected override void _AddEvent()
@@ -737,6 +739,8 @@ namespace ixreVel
                 ToolsManager.Instance.RemoveAllDelay(bossDelay);
             }
             ToolsManager.Instance.RemoveAllDelay(strDe);
+            ToolsManager.Instance.RemoveAllDelay(mianFeiDelay);
+            ToolsManager.Instance.RemoveAllDelay(diaoHBDelay);
         }
     }
 }
