@@ -78,14 +78,14 @@ public class GameCtrl : MonoSingleton<GameCtrl>
 
        
         Transform coin = PoolManager.Pools["TxPool"].Spawn("Coin");
-        coin.transform.position = coinPos.position;
+        coin.position = coinPos.position;
 
         // Random.Range with the larger value first still returns a value between 1 and 2.5.
         float dir = Random.Range(2.5f,1f);
 
         force = new Vector3(dir, 2, Random.Range(-1f, 1f));
         // The impulse is applied off-centre, so the coin spins as it is thrown.
-        coin.GetComponent<Rigidbody>().AddForceAtPosition(force, coin.transform.position + new Vector3(-0.2f, -0.2f, 0), ForceMode.Impulse);
+        coin.GetComponent<Rigidbody>().AddForceAtPosition(force, coin.position + new Vector3(-0.2f, -0.2f, 0), ForceMode.Impulse);
         }
     }
 

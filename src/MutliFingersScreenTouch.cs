@@ -26,7 +26,7 @@ public class MutliFingersScreenTouch : MonoBehaviour {
         if (gesture.pickedObject == null)
         {
             Vector3 position = gesture.GetTouchToWorldPoint(5f);
-            GameObject go = (GameObject)Instantiate(touchGameObject, position, Quaternion.identity);
+            GameObject go = Instantiate(touchGameObject, position, Quaternion.identity);
             // The prefab must carry FingerTouch, which is given this touch's finger index.
             go.GetComponent<FingerTouch>().InitTouch(gesture.fingerIndex);
         }

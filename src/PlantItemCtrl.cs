@@ -201,7 +201,7 @@ public class PlantItemCtrl : MonoBehaviour
                 else
                 {
                     animator.SetBool("attack", false);
-                    JiGuang.gameObject.SetActive(false);
+                    JiGuang.SetActive(false);
                     transform.GetChild(0).LookAt(transform.position + Vector3.forward);
                 }
             }
@@ -267,7 +267,7 @@ public class PlantItemCtrl : MonoBehaviour
                         // Aim flat at the enemy's x and z so the projectile keeps the height it
                         // was spawned at.
                         ziDan.LookAt(new Vector3(Enemy.transform.position.x, ziDan.position.y, Enemy.transform.position.z));
-                        ziDan.GetComponent<Rigidbody>().AddForce(ziDan.transform.forward * 30, ForceMode.Impulse);
+                        ziDan.GetComponent<Rigidbody>().AddForce(ziDan.forward * 30, ForceMode.Impulse);
 
                         break;
                     case AttackType.paoDan:
@@ -284,7 +284,7 @@ public class PlantItemCtrl : MonoBehaviour
                         paoDan.GetComponent<BulletCtrl>().Info(attackValue);
                         paoDan.position = transform.position + new Vector3(0, 0.4f, 0.3f);
                         paoDan.LookAt(new Vector3(Enemy.transform.position.x, paoDan.position.y, Enemy.transform.position.z));
-                        paoDan.GetComponent<Rigidbody>().AddForce(paoDan.transform.forward * 10, ForceMode.Impulse);
+                        paoDan.GetComponent<Rigidbody>().AddForce(paoDan.forward * 10, ForceMode.Impulse);
 
                         paoDan.GetComponent<Rigidbody>().AddTorque(120, 0, 0);
 
@@ -292,11 +292,11 @@ public class PlantItemCtrl : MonoBehaviour
                     case AttackType.jiGuang:
                         // The laser is turned on only once. After that each tick only deals
                         // damage.
-                        if (!JiGuang.gameObject.activeInHierarchy)//激光未开启时先开启
+                        if (!JiGuang.activeInHierarchy)//激光未开启时先开启
                         {
                             ToolsManager.Instance.PlayAudio(soundIndex);
                             animator.SetBool("attack", true);
-                            JiGuang.gameObject.SetActive(true);
+                            JiGuang.SetActive(true);
                         }
 
                             Enemy.GetComponent<EnemyBase>().BeAttack(attackValue);

@@ -129,7 +129,7 @@ namespace ixreVel
         private Tweener rotaTweener;
         private void __AnimSetToPos(Vector3 pos, float time, Vector3 rota, Action callback = null)
         {
-            DoTweenMove(pos, rota, time, callback); ;
+            DoTweenMove(pos, rota, time, callback);
         }
 
         private Vector3 m_v3TargetPos;

@@ -96,7 +96,7 @@ namespace ixreVel
         /// is shown.
         /// </summary>
         void _Pass(bool isPass) {
-            panelPass.gameObject.SetActive(isPass);
+            panelPass.SetActive(isPass);
             m_myGo.transform.Find("panel").gameObject.SetActive(!isPass);
             __RefreshLevel();
         }

@@ -24,7 +24,7 @@ namespace ixreVel
         {
             gameData = DataManager.Instance.data;
             imgMe = m_myGo.transform.Find("Grids/imgMe");
-            txtJiangLi = imgMe.transform.Find("txtJiangLi").GetComponent<Text>();
+            txtJiangLi = imgMe.Find("txtJiangLi").GetComponent<Text>();
             Grids = m_myGo.transform.Find("Grids");
             // Reparents under PanelMain's transform, so PanelMain must already exist when this
             // panel initialises.

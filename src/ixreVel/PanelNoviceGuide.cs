@@ -92,7 +92,7 @@ namespace ixreVel
 
             // Pack child 1 is the drag start and child 0 is the drag end; each is mapped from
             // world to screen to canvas-local space through the UICamera.
-            Vector2 screenPos = RectTransformUtility.WorldToScreenPoint(Camera.main, GameCtrl.Instance.Packs.GetChild(1).transform.position);
+            Vector2 screenPos = RectTransformUtility.WorldToScreenPoint(Camera.main, GameCtrl.Instance.Packs.GetChild(1).position);
 
             Vector2 finalPos;
             if (RectTransformUtility.ScreenPointToLocalPointInRectangle(m_myTran.parent.parent.GetComponent<RectTransform>(), screenPos, m_myTran.parent.parent.Find("UICamera").GetComponent<Camera>(), out finalPos))
@@ -103,7 +103,7 @@ namespace ixreVel
                 fingerTran.GetComponent<RectTransform>().anchoredPosition = finalPos + offsetY;
             }
 
-            Vector2 screenPos1 = RectTransformUtility.WorldToScreenPoint(Camera.main, GameCtrl.Instance.Packs.GetChild(0).transform.position);
+            Vector2 screenPos1 = RectTransformUtility.WorldToScreenPoint(Camera.main, GameCtrl.Instance.Packs.GetChild(0).position);
 
             Vector2 finalPos1;
             // If the second mapping fails, endPos stays at zero and the finger animates toward the

@@ -89,7 +89,7 @@ namespace ixreVel
             // Both buttons are disabled so the reward can only be claimed once per showing.
             btnLingQu.interactable = false;
             btnADLingQu.interactable = false;
-            imgGold.transform.position = btnLingQu.transform.position;
+            imgGold.position = btnLingQu.transform.position;
             imgGold.gameObject.SetActive(true);
         }
 
@@ -120,7 +120,7 @@ namespace ixreVel
                      btnLingQu.interactable = false;
                      btnADLingQu.interactable = false;
 
-                     imgGold.transform.position = btnLingQu.transform.position;
+                     imgGold.position = btnLingQu.transform.position;
                      imgGold.gameObject.SetActive(true);
                  }
              };
