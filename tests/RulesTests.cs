@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The rules and limits the jobs rest on, through the panels and controllers that keep them.</summary>
+/// <summary>The rules and limits the game rests on, through the panels and controllers that keep them.</summary>
 public class RulesTests
 {
 

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The six screens the first commit opens but lacked, each from its button.</summary>
+/// <summary>The boost, shop, task and withdraw screens, each from its button.</summary>
 public class ScreenTests
 {
     static int[] ShopIds() { return GameHost.Find("ScrollView/Viewport/Content").GetComponentsInChildren<StoreItemsCol>().Select(r => r.itemID).ToArray(); }

@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The screens' jobs, run with the player's commands through the scene MainMono starts.</summary>
+/// <summary>The screens, run with the player's commands through the scene MainMono starts.</summary>
 public class UiTests
 {
     static bool Interactable(string path) { return GameHost.Find(path).GetComponent<Button>().interactable; }

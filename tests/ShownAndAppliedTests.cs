@@ -6,8 +6,9 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The four mended slips, each through its panel as the game opens it.</summary>
-public class SlipTests
+/// <summary>What a panel shows is what it applies: the full-pack tip, the red box triple, the skill price and the
+/// boost effect, each through its panel as the game opens it.</summary>
+public class ShownAndAppliedTests
 {
     static string Tip() { return GameHost.Find("Canvas/UIPool/Tip").GetComponent<Text>().text; }
 
