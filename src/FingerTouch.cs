@@ -8,9 +8,9 @@ public class FingerTouch : MonoBehaviour
 {
     int fingerIndex = -1;
 
-    public void InitTouch(int ind)
+    public void InitTouch(int index)
     {
-        fingerIndex = ind;
+        fingerIndex = index;
         EasyTouch.On_TouchUp += On_TouchUp;
     }
 
